@@ -1,0 +1,61 @@
+using com.velvotec.utilities.java;
+
+namespace com.velvotec.api.tokens.token
+{
+    /// <summary>
+    /// Spacing as it appeared in the input SQL before formatting: the blanks and line breaks in
+    /// front of this token.
+    /// </summary>
+    public class TokenInput
+    {
+        private int nbrOfBlanks;
+        private int nbrOfLinebreaks;
+        private readonly Token token;
+
+        public TokenInput(Token t)
+        {
+            token = t;
+        }
+
+        public virtual void addNbrOfBlanksInputSQL(int i)
+        {
+            nbrOfBlanks = nbrOfBlanks + i;
+            if (TokenDebug.isDebug())
+            {
+                token.dbg.addStack("+" + i + "=" + nbrOfBlanks);
+            }
+        }
+
+        public virtual void setNbrOfBlanks(int i)
+        {
+            if (TokenDebug.isDebug())
+            {
+                token.dbg.addStack((object)i);
+            }
+
+            nbrOfBlanks = i;
+
+        }
+
+        public virtual void addNbrOfLinebreaksInputSQL(int i)
+        {
+            // Adds one per call whatever value of i is given; i appears only in the trace, so a
+            // run of n breaks needs n calls.
+            nbrOfLinebreaks++;
+            if (TokenDebug.isDebug())
+            {
+                token.dbg.addStack("+" + i + "=" + nbrOfLinebreaks);
+            }
+        }
+
+        public virtual int getNbrOfBlanks()
+        {
+            return nbrOfBlanks;
+        }
+
+        public virtual int getNbrOfLinebreaks()
+        {
+            return nbrOfLinebreaks;
+        }
+    }
+}
