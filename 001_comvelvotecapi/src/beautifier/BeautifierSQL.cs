@@ -629,7 +629,7 @@ namespace com.velvotec.api.beautifier
             }
 
             // Master-Keywords
-            if (token.isAlso(KG.MASTER))
+            if (token.isAlso(KG.SQL_MASTER))
             {
                 beautifySQLMasterKeyword(token);
                 return true;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using com.velvotec.api.tokens.token;
+using com.velvotec.utilities.java;
 
 namespace com.velvotec.api.tokens
 {

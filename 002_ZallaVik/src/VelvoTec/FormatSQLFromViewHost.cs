@@ -7,6 +7,8 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Text;
 using Microsoft.VisualStudio.Text.Editor;
 using com.velvotec.api;
+using com.velvotec.api.options;
+using ZallaVik;
 using MText = Microsoft.VisualStudio.Text;
 
 namespace VelvoTec

@@ -14,6 +14,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell.Interop;
 using EnvDTE80;
+using ZallaVik;
 
 
 namespace VelvoTec

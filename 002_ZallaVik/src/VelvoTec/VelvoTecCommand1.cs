@@ -15,7 +15,7 @@ using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.Win32;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.Windows.Themes;
-using LightWeightHTML;
+using ZallaVik;
 using System.Windows.Controls.Primitives;
 using System.Data;
 using System.Data.SqlClient;

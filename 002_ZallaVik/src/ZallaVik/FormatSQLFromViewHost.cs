@@ -3,6 +3,7 @@ namespace ZallaVik
     using Microsoft.VisualStudio.Text;
     using Microsoft.VisualStudio.Text.Editor;
     using com.velvotec.api;
+    using com.velvotec.api.options;
     using System.Windows.Forms;
     using System.IO;
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace ZallaVik
 {
-    [Guid("CA26186F-87A5-4614-A7A8-2504939056A9")]
+    [Guid("DF7ABC61-F9BF-4095-8AD5-1B90977081AE")]
     public class OptionsLicenseDialog : DialogPage
     {
         /// <summary>

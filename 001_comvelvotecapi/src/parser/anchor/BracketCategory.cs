@@ -2,6 +2,7 @@ using com.velvotec.api.enums;
 using com.velvotec.api.parser.regex;
 using com.velvotec.api.tokens;
 using com.velvotec.api.tokens.token;
+using com.velvotec.api.options;
 
 namespace com.velvotec.api.parser.anchor
 {
@@ -67,7 +68,7 @@ namespace com.velvotec.api.parser.anchor
 					continue; //skip zero token
 				}
 				
-				if (t0.isAlso(KG.SQL))
+				if (t0.isAlso(KG.SQL_MASTER))
 				{
 					if (tokenlist.getLastNoComment(t0).eq("("))
 					{

@@ -12,6 +12,7 @@ namespace com.velvotec.api.parser.keyword
 	using SQL = com.velvotec.api.tokens.SQL;
 	using TokenList = com.velvotec.api.tokens.token.TokenList;
 	using Option = com.velvotec.api.options.Option;
+	using OptionsApi = com.velvotec.api.options.OptionsApi;
 
 
 	public class SQLStructure

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using com.velvotec.api.enums;
 using com.velvotec.api.parser.regex;
 using com.velvotec.api.tokens.token;
+using com.velvotec.api.options;
 
 namespace com.velvotec.api.parser.keyword
 {

@@ -1,6 +1,7 @@
 using com.velvotec.api.tokens.token;
 using com.velvotec.api.enums;
 using com.velvotec.api.parser.regex;
+using com.velvotec.api.options;
 using com.velvotec.utilities.java;
 using System;
 using System.Collections.Generic;

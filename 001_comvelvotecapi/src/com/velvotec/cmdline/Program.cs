@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using com.velvotec.api;
+using com.velvotec.api.options;
 
 namespace com.velvotec.cmdline
 {

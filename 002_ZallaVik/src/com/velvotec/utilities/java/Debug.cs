@@ -37,7 +37,7 @@ namespace com.velvotec.utilities.java
         //-----------------------------------------                
         public static void outputDebugInfo(api.SQLFormatter niceSQL)
         {
-            if (api.tokens.token.TokenDebug.isDebug() == false)
+            if (TokenDebug.isDebug() == false)
             {
                 return;
             }

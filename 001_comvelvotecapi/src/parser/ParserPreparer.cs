@@ -1,0 +1,234 @@
+using System;
+using com.velvotec.api.enums;
+using com.velvotec.api.options;
+using com.velvotec.api.tokens;
+using com.velvotec.api.tokens.token;
+using com.velvotec.utilities.java;
+
+namespace com.velvotec.api.parser
+{
+	/// <summary>
+	/// First steps of the 1st pass: brackets are bound, comments are prepared and every token learns
+	/// its innermost bracket, so that the keyword and anchor parsers can work on the list.
+	/// </summary>
+	public class ParserPreparer
+	{
+		protected internal static TokenList tokenlist;
+
+		private static OptionsApi gui;
+
+		public static void init(TokenList tl)
+		{
+			tokenlist = tl;
+			gui = tl.getGui();
+		}
+
+		/// <summary>
+		/// Binds each open bracket to its closing one: "(" opens a new bracket one level deeper
+		/// and carries it, the matching ")" carries the same bracket. A ")" without an open bracket
+		/// stays at the root bracket.
+		/// </summary>
+		public static void prepareTokenlistForParsing()
+		{
+			BracketList bracketlist = tokenlist.getBracketlist();
+
+			tokenlist.resetLoopIndex();
+			while (tokenlist.hasMoreTokens())
+			{
+				Token token = tokenlist.getNextAfterHasMore(Skip.NIFZ);
+
+				if (token.eq("("))
+				{
+					token.setBracket(bracketlist.addBracket(token));
+				}
+				else if (token.eq(")"))
+				{
+					Bracket br = bracketlist.getNowBr();
+					if (br.getLevel() == 0)
+					{
+						if (TokenDebug.isDebug())
+						{
+							token.dbg.addStack("no open bracket");
+						}
+						continue;
+					}
+					token.setBracket(br);
+					bracketlist.closeBracket();
+				}
+			}
+			bracketlist.finaliseBracketList();
+		}
+
+		/// <summary>
+		/// With one-line SQL a "--" comment would swallow the code after it, so it is written as
+		/// a /* */ comment; a "*/" inside its text is split by a blank so the comment stays closed
+		/// at its end. Otherwise line comments stay as they are.
+		/// </summary>
+		public static void replaceLineComment()
+		{
+			if (!gui.ist(Option.LB_ONELINESQL))
+			{
+				return;
+			}
+
+			tokenlist.resetLoopIndex();
+			while (tokenlist.hasMoreTokens())
+			{
+				Token token = tokenlist.getNextAfterHasMore();
+
+				if (!token.roleToken.isStartLineComment())
+				{
+					continue;
+				}
+				string text = token.getText().Substring(2).Replace("*/", "* /").TrimEnd();
+				token.setText("/*" + text + " */");
+				tokenlist.setLineCommentReplaced(true);
+			}
+		}
+
+		/// <summary>
+		/// A /* */ comment over several lines keeps its lines; the line breaks inside it are
+		/// written as the output's line breaks.
+		/// </summary>
+		public static void replaceParaComment()
+		{
+			tokenlist.resetLoopIndex();
+			while (tokenlist.hasMoreTokens())
+			{
+				Token token = tokenlist.getNextAfterHasMore();
+
+				if (!token.roleToken.isStartParaComment())
+				{
+					continue;
+				}
+				string text = token.getText();
+				if (text.IndexOf('\n') < 0 && text.IndexOf('\r') < 0)
+				{
+					continue;
+				}
+				text = text.Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", Environment.NewLine);
+				token.setText(text);
+			}
+		}
+
+		/// <summary>
+		/// Every comment token is set out of the format zone, so the parsers skip it (Skip.IS_IN_COMMENT,
+		/// Skip.NIFZ). The tokenizer marks the comments it reads; a comment text that reached the
+		/// list without its role gets it here.
+		/// </summary>
+		public static void suppressComment()
+		{
+			tokenlist.resetLoopIndex();
+			while (tokenlist.hasMoreTokens())
+			{
+				Token token = tokenlist.getNextAfterHasMore();
+
+				if (token.roleToken.isInComment() || token.roleToken.isNotInFormatZone())
+				{
+					continue;
+				}
+				if (token.getText().StartsWith("--", StringComparison.Ordinal))
+				{
+					token.roleToken.setStartLineComment();
+					token.roleToken.setEndLineComment();
+				}
+				else if (token.getText().StartsWith("/*", StringComparison.Ordinal))
+				{
+					token.roleToken.setStartParaComment();
+					token.roleToken.setEndParaComment();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Brackets are kept: the formatted SQL may differ from the input only in blanks, line breaks
+		/// and letter case, so no bracket is taken out, not even a double one as in "((x))".
+		/// </summary>
+		public static void removeUnnecessaryBrackets(params Skip[] skipValues)
+		{
+		}
+
+		/// <summary>
+		/// Each token between "(" and ")" gets its innermost bracket (the brackets themselves got
+		/// theirs in prepareTokenlistForParsing), and each bracket counts the commas directly inside
+		/// it; a comma of a number such as 1,000 is not counted.
+		/// </summary>
+		public static void assignTokenToBracketAndCountCommasInBracket()
+		{
+			Bracket br = tokenlist.getZero().b0;
+
+			tokenlist.resetLoopIndex();
+			while (tokenlist.hasMoreTokens())
+			{
+				Token token = tokenlist.getNextAfterHasMore();
+
+				if (token.roleToken.isInFormatZone() && token.eq("("))
+				{
+					br = token.getBracket();
+					continue;
+				}
+				if (token.roleToken.isInFormatZone() && token.eq(")"))
+				{
+					// The bracket after ")" is the nearest open one of a lower level.
+					br = tokenlist.getBracketlist().getFirstBrLowerLvl(token.getBracket());
+					continue;
+				}
+
+				token.setBracket(br);
+
+				if (token.roleToken.isInFormatZone() && token.eq(",") && !token.isNumericComma())
+				{
+					br.incrementNbrCommas();
+				}
+			}
+		}
+
+		/// <summary>
+		/// A number that reached the list split at its decimal point ("1" "." "5", written without
+		/// blanks) is joined into one token. Beautifier.init calls this also for NOFORMATWHOLESQL,
+		/// where the parsers were not bound to a list yet.
+		/// </summary>
+		public static void concatenateDecimaNumber()
+		{
+			if (tokenlist == null)
+			{
+				return;
+			}
+
+			tokenlist.resetLoopIndex();
+			while (tokenlist.hasMoreTokens())
+			{
+				Token token = tokenlist.getNextAfterHasMore(Skip.NIFZ);
+
+				if (!isDigits(token.getText()))
+				{
+					continue;
+				}
+				Token tDot = token.getNextNonEmpty();
+				Token tFraction = tDot.getNextNonEmpty();
+				if (tDot.eq(".") && tDot.isAdjacent() && tFraction.isAdjacent() && isDigits(tFraction.getText()))
+				{
+					token.setText(token.getText() + "." + tFraction.getText());
+					tDot.setToNull();
+					tFraction.setToNull();
+				}
+			}
+		}
+
+		private static bool isDigits(string s)
+		{
+			if (s.Length == 0)
+			{
+				return false;
+			}
+			foreach (char c in s)
+			{
+				if (!char.IsDigit(c))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+	}
+}
