@@ -100,7 +100,7 @@ namespace com.velvotec.api.parser.keyword
 			}
 
 			// select a b, c: the alias ends the select item.
-			if (token.roleStruct.isInStructOnSameLvlAsMasterKeyword(KN.SELECT))
+			if (isInSelectList(token))
 			{
 				return isEndOfSelectItem(token, next);
 			}
@@ -137,11 +137,15 @@ namespace com.velvotec.api.parser.keyword
 			{
 				return token.roleToken.isStartDoubleQuotes() && token.roleToken.isEndDoubleQuotes();
 			}
+			if (c == '[' || c == '`')
+			{
+				return s.EndsWith(c == '[' ? "]" : "`", System.StringComparison.Ordinal);
+			}
 			if (token.roleToken.isNotInFormatZone())
 			{
 				return false;
 			}
-			return char.IsLetter(c) || c == '_' || c == '@' || c == '#' || c == '[' || c == '`';
+			return char.IsLetter(c) || c == '_' || c == '@' || c == '#';
 		}
 
 		/// <summary>
@@ -164,6 +168,29 @@ namespace com.velvotec.api.parser.keyword
 				return true;
 			}
 			return isName(prev) && !prev.isKeyword() && !noAlias.Contains(prev.getTextLower());
+		}
+
+		/// <summary>
+		/// "select top n" is a master keyword without KN.SELECT, so its list has no SELECT
+		/// structure: there the list is what lies on the master keyword's level before the FROM.
+		/// </summary>
+		private static bool isInSelectList(Token token)
+		{
+			if (token.roleStruct.isInStructOnSameLvlAsMasterKeyword(KN.SELECT))
+			{
+				return true;
+			}
+			Token master = token.getMasterKeywordSQL();
+			if (!master.eqLc("select") || master.isAlso(KN.SELECT) || token.getBracketLevel() != master.getBracketLevel())
+			{
+				return false;
+			}
+			return !token.roleStruct.isInStructure(KN.FROM)
+			    && !token.roleStruct.isInStructure(KN.JOIN)
+			    && !token.roleStruct.isInStructure(KN.WHERE)
+			    && !token.roleStruct.isInStructure(KN.GROUP_BY)
+			    && !token.roleStruct.isInStructure(KN.HAVING)
+			    && !token.roleStruct.isInStructure(KN.ORDER_BY);
 		}
 
 		private static bool isEndOfSelectItem(Token token, Token next)

@@ -122,6 +122,15 @@ namespace com.velvotec.api.parser.keyword
 			// The tentative keyword of an earlier pass (DDLStructure) is cleared.
 			token.key.addMatchedKeyword(KG.TEMP, KN.UNDEF);
 
+			// "END" at the end of its line is a plain END: "END" + "IF …" on the next line are two
+			// statements, not END IF.
+			Token next = tokenlist.getNextNoComment(token);
+			if (token.eqLc("end") && next != tokenlist.getZero().t0 && next.inp.getNbrOfLinebreaks() > 0)
+			{
+				token.key.addMatchedKeyword(KG.TEMP, KN.END);
+				return;
+			}
+
 			// The SET of an UPDATE and the like belong to their SQL: no statement starts there.
 			if (isInSQLorDDL(token))
 			{
@@ -201,7 +210,6 @@ namespace com.velvotec.api.parser.keyword
 				rexList.add("(elsif|elseif)$", KG.TEMP, KN.ELSE_IF);
 				rexList.add("end +if$", KG.TEMP, KN.END_IF);
 				rexList.add("end +loop$", KG.TEMP, KN.END_LOOP);
-				rexList.add("end +while$", KG.TEMP, KN.END_LOOP);
 				rexList.add("end +case$", KG.TEMP, KN.END);
 				rexList.add("loop$", KG.TEMP, KN.LOOP);
 				rexList.add("open$", KN.UNDEF);
@@ -215,6 +223,7 @@ namespace com.velvotec.api.parser.keyword
 		{
 			protected internal DB2()
 			{
+				rexList.add("end +while$", KG.TEMP, KN.END_LOOP);
 				rexList.add("end +for$", KG.TEMP, KN.END_LOOP);
 				rexList.add("end +repeat$", KG.TEMP, KN.END_LOOP);
 				rexList.add("repeat$", KG.TEMP, KN.LOOP);
