@@ -225,6 +225,9 @@ namespace com.velvotec.api.beautifier {
             }
 
             if (token.roleStmt.isInSQL()) {
+                if (token.inp.getNbrOfLinebreaks() > 0) {
+                    token.spa.setNbrOfBlanksMax(1);
+                }
                 token.lbr.setNbrOfLinebreaks(0, 0);
             }
         }

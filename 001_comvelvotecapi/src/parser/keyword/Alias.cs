@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using com.velvotec.api.enums;
+using com.velvotec.api.tokens;
 using com.velvotec.api.tokens.token;
 using com.velvotec.utilities.java;
 
@@ -43,28 +44,62 @@ namespace com.velvotec.api.parser.keyword
 		}
 
 		/// <summary>
+		/// The column aliases found so far, per statement, so GROUP BY and HAVING can refer to them.
+		/// </summary>
+		private static Dictionary<SQL, HashSet<string>> selectAliases;
+
+		/// <summary>
 		/// Every token not skipped by skipValues is checked once; handle alias &gt; from, join,
-		/// group by, having: a table alias is searched only up to the clause that follows the
-		/// table list, because GROUP BY and HAVING hold no aliases of their own.
+		/// group by, having: aliases are defined in the select list, FROM and JOIN, and a name in
+		/// GROUP BY or HAVING that repeats a column alias of its statement is marked as well.
 		/// </summary>
 		public static void parse(params Skip[] skipValues)
 		{
+			selectAliases = new Dictionary<SQL, HashSet<string>>();
 			tokenlist.resetLoopIndex();
 
 			while (tokenlist.hasMoreTokens())
 			{
 				Token token = tokenlist.getNextAfterHasMore(skipValues);
 
-				if (isAlias(token))
+				if (isAlias(token) || isAliasReference(token))
 				{
 					token.roleToken.setAlias();
 
+					if (isInSelectList(token))
+					{
+						SQL sql = token.getSQL();
+						if (!selectAliases.ContainsKey(sql))
+						{
+							selectAliases[sql] = new HashSet<string>();
+						}
+						selectAliases[sql].Add(token.getTextLower());
+					}
+
 					if (TokenDebug.isDebug())
 					{
-						token.dbg.addStack("alias of: " + tokenlist.getLastNoComment(token).getText());
+						token.dbg.addStack("alias after: " + tokenlist.getLastNoComment(token).getText());
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// group by cnt / having cnt &gt; 1 where cnt is a column alias of the same statement.
+		/// </summary>
+		private static bool isAliasReference(Token token)
+		{
+			if (token.isKeyword() || !isName(token))
+			{
+				return false;
+			}
+			if (!token.roleStruct.isInStructOnSameLvlAsMasterKeyword(KN.GROUP_BY)
+			    && !token.roleStruct.isInStructOnSameLvlAsMasterKeyword(KN.HAVING))
+			{
+				return false;
+			}
+			HashSet<string> aliases;
+			return selectAliases.TryGetValue(token.getSQL(), out aliases) && aliases.Contains(token.getTextLower());
 		}
 
 		private static bool isAlias(Token token)
