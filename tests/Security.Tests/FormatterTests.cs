@@ -1,0 +1,240 @@
+using System.Text.RegularExpressions;
+using com.velvotec.api;
+using com.velvotec.api.options;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// The layout of each kind of statement through SQLFormatter with the default profile, and the
+    /// options that switch the whole layout.
+    /// </summary>
+    public class FormatterTests
+    {
+        private static readonly Dictionary<string, (string Sql, string Layout)> Cases = new()
+        {
+            ["SelectWithJoinSubSelectAndGroupBy"] = (@"select a, b, max(c) from t1 inner join t2 on t1.id = t2.id where a = 1 and b in (select x from y) group by a, b order by a;",
+@"SELECT
+    a,
+    b,
+    MAX (c)
+FROM
+    t1
+INNER JOIN t2 ON t1.id = t2.id
+WHERE
+    a = 1
+    AND b IN (
+        SELECT
+            x
+        FROM
+            y
+    )
+GROUP BY
+    a,
+    b
+ORDER BY
+    a;"),
+            ["InsertUpdateDelete"] = (@"insert into t (a, b) values (1, 'x');
+update t set a = 2, b = 'y' where c = 3;
+delete from t where a = 1;",
+@"INSERT INTO t (a, b)
+VALUES (1, 'x');
+UPDATE
+    t
+SET
+    a = 2,
+    b = 'y'
+WHERE
+    c = 3;
+DELETE
+FROM
+    t
+WHERE
+    a = 1;"),
+            ["Merge"] = (@"merge into tgt t using src s on t.id = s.id when matched then update set t.v = s.v when not matched then insert (id, v) values (s.id, s.v);",
+@"MERGE
+INTO
+    tgt t
+USING
+    src s
+ON  t.id = s.id
+WHEN MATCHED THEN
+UPDATE
+SET
+    t.v = s.v
+WHEN NOT MATCHED THEN
+INSERT (id, v)
+VALUES (s.id, s.v);"),
+            ["CteAndUnion"] = (@"with x as (select a from t) select a from x union select b from u;",
+@"WITH x AS (
+        SELECT
+            a
+        FROM
+            t
+    )
+SELECT
+    a
+FROM
+    x
+UNION
+SELECT
+    b
+FROM
+    u;"),
+            ["CaseExpression"] = (@"select case when a = 1 then 'one' when a = 2 then 'two' else 'many' end as n from t;",
+@"SELECT
+    CASE
+        WHEN a = 1 THEN 'one'
+        WHEN a = 2 THEN 'two'
+        ELSE 'many'
+    END AS n
+FROM
+    t;"),
+            ["CreateTableViewIndex"] = (@"create table dbo.emp (id int not null primary key, name varchar(100), dept_id int constraint fk_d references dept(id));
+create view v_emp as select id, name from dbo.emp;
+create index ix_emp on dbo.emp (name);",
+@"CREATE TABLE dbo.emp (
+    id INT NOT NULL PRIMARY KEY,
+    name VARCHAR (100),
+    dept_id INT CONSTRAINT fk_d REFERENCES dept (id)
+);
+CREATE VIEW v_emp
+AS
+SELECT
+    id,
+    name
+FROM
+    dbo.emp;
+CREATE INDEX ix_emp ON dbo.emp (
+    name
+);"),
+            ["TsqlProcedure"] = (@"create procedure dbo.usp_test @id int, @name varchar(50) = null
+as
+begin
+  declare @cnt int = 0, @x int;
+  -- count rows
+  if exists (select 1 from t where id = @id)
+  begin
+    select @cnt = count(*) from t where id = @id;
+    update t set name = @name where id = @id;
+  end
+  else
+  begin
+    insert into t (id, name) values (@id, @name);
+  end
+  while @cnt < 10
+  begin
+    set @cnt = @cnt + 1;
+  end
+  return @cnt;
+end",
+@"CREATE PROCEDURE dbo.usp_test
+    @id INT,
+    @name VARCHAR (50) = NULL
+AS
+BEGIN
+    DECLARE @cnt INT = 0,
+        @x INT;
+    -- count rows
+    IF EXISTS (
+        SELECT
+            1
+        FROM
+            t
+        WHERE
+            id = @id
+    )
+    BEGIN
+        SELECT
+            @cnt = COUNT ( *)
+        FROM
+            t
+        WHERE
+            id = @id;
+        UPDATE
+            t
+        SET
+            name = @name
+        WHERE
+            id = @id;
+    END
+    ELSE
+    BEGIN
+        INSERT INTO t (id, name)
+        VALUES (@id, @name);
+    END
+    WHILE @cnt < 10
+    BEGIN
+        SET @cnt = @cnt + 1;
+    END
+    RETURN @cnt;
+END"),
+            ["CommentsStringsAndQuotedNames"] = (@"select 'it''s', [My Col], ""Q"" -- keep me
+from t /* and me */ where a = 'x y';",
+@"SELECT
+    'it''s',
+    [My Col],
+    ""Q"" -- keep me
+FROM
+    t /* and me */
+WHERE
+    a = 'x y';"),
+        };
+
+        public static TheoryData<string> CaseNames => new(Cases.Keys);
+
+        private static string Format(string sql, string key = null, string value = null)
+        {
+            OptionsApi op = new OptionsApi();
+            if (key != null)
+            {
+                Assert.Equal("", op.json2Table(new JObject { [key] = value }.ToString()));
+            }
+            SQLFormatter f = new SQLFormatter(op);
+            f.formatSQL(sql);
+            return f.getFormattedSQLinString().Replace("\r", "");
+        }
+
+        private static string Squeezed(string s) => Regex.Replace(s, @"\s+", "").ToLowerInvariant();
+
+        [Theory]
+        [MemberData(nameof(CaseNames))]
+        public void StatementIsLaidOut(string name)
+        {
+            Assert.Equal(Cases[name].Layout, Format(Cases[name].Sql));
+        }
+
+        [Fact]
+        public void OnlyBlanksBreaksAndCaseChange()
+        {
+            foreach ((string sql, string _) in Cases.Values)
+            {
+                Assert.Equal(Squeezed(sql), Squeezed(Format(sql)));
+                Assert.Equal(Squeezed(sql), Squeezed(Format(sql, "DATABASE", "ORACLE")));
+            }
+        }
+
+        [Fact]
+        public void OneLineSqlJoinsAStatement()
+        {
+            Assert.Equal("select a, b from t where x = 1 and y = 2;",
+                Format("select a,\n b\nfrom t\nwhere x = 1\nand y = 2;", "LB_ONELINESQL", "true"));
+        }
+
+        [Fact]
+        public void NoFormatKeepsTheInputLineBreaks()
+        {
+            string sql = "select a,\n  b from t\nwhere x = 1;";
+            Assert.Equal(sql, Format(sql, "NOFORMATWHOLESQL", "true"));
+        }
+
+        [Fact]
+        public void DatabaseSwitchesTheDialectRules()
+        {
+            const string sql = "sel a from t;";
+            Assert.Equal("SEL\n    a\nFROM\n    t;", Format(sql, "DATABASE", "TERADATA"));
+            Assert.StartsWith("sel a", Format(sql));
+        }
+    }
+}
