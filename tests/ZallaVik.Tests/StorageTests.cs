@@ -56,7 +56,7 @@ namespace ZallaVik.Tests
             SharedProfileStorage.SaveProfileNames(new Dictionary<int, string> { { 1, "Mine" } });
 
             SharedProfileStorage.SetUseTeamProfile("SSMS18", true);
-            // Team folder not there yet: the local profiles, the team labels.
+            // Team folder not there yet: the local profiles stay active.
             Assert.Equal(SharedProfileStorage.GetSharedProfilesPath(), SharedProfileStorage.GetActiveProfilesPath("SSMS18"));
             Directory.CreateDirectory(team);
             Assert.Equal(team, SharedProfileStorage.GetTeamProfilesPath());

@@ -11,9 +11,9 @@ namespace ZallaVik.Tests
     /// <summary>
     /// Points the user's data folders (Mono reads XDG_CONFIG_HOME and XDG_DATA_HOME; the others
     /// for good measure) at one temporary folder before any extension class reads them, and
-    /// empties it before each test.
+    /// empties it before and after each test.
     /// </summary>
-    public abstract class TempHome
+    public abstract class TempHome : IDisposable
     {
         protected static readonly string Root = Path.Combine(Path.GetTempPath(), "zallavik-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
 
@@ -28,9 +28,14 @@ namespace ZallaVik.Tests
 
         protected TempHome()
         {
-            if (Directory.Exists(Root)) Directory.Delete(Root, true);
+            Dispose();
             Directory.CreateDirectory(Root);
             SharedProfileStorage.ToolName = "SSMS18";
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(Root)) Directory.Delete(Root, true);
         }
 
         protected static string Local(params string[] parts)
