@@ -39,9 +39,9 @@ namespace VelvoTec
 
 		public void formatProfile(int profileNumber)
 		{
-			// Reads the "_work" profile from PathToVelvoTec, not the shared profile files; falls
-			// back to default options when it is missing.
-			string userJson = readTextFile(System.IO.Path.Combine(pageL.PathToVelvoTec, "profile" + profileNumber.ToString() + "_work.json"));
+			// Reads the "_work" profile from PathToVelvoTec's VelvoTec folder, as formatWithProfile
+			// does, not the shared profile files; falls back to default options when it is missing.
+			string userJson = readTextFile(System.IO.Path.Combine(System.IO.Path.Combine(pageL.PathToVelvoTec, "VelvoTec"), "profile" + profileNumber.ToString() + "_work.json"));
 			if (userJson == null)
 				userJson = OptionsApi.table2JsonDefault();
 

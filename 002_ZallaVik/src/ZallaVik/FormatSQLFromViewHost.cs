@@ -12,20 +12,20 @@ namespace ZallaVik
         IWpfTextViewHost viewHost;
         public VelvoTecCommandPackage ppackage;
 
-        private OptionsLicenseDialog pageL;
+        private VelvoTec.OptionsGeneralDialog pageL;
 
         public FormatSQLFromViewHost(IWpfTextViewHost p_viewHost, VelvoTecCommandPackage p_package)
         {
             viewHost = p_viewHost;
             ppackage = p_package;
-            pageL = (OptionsLicenseDialog)ppackage.GetDialogPage(typeof(OptionsLicenseDialog));
+            pageL = (VelvoTec.OptionsGeneralDialog)ppackage.GetDialogPage(typeof(VelvoTec.OptionsGeneralDialog));
         }
         //---------------------------------------------------------
 
         public FormatSQLFromViewHost(VelvoTecCommandPackage p_package)
         {
             ppackage = p_package;
-            pageL = (OptionsLicenseDialog)ppackage.GetDialogPage(typeof(OptionsLicenseDialog));
+            pageL = (VelvoTec.OptionsGeneralDialog)ppackage.GetDialogPage(typeof(VelvoTec.OptionsGeneralDialog));
         }
         //---------------------------------------------------------
 
