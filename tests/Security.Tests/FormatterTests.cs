@@ -180,6 +180,19 @@ FROM
     t /* and me */
 WHERE
     a = 'x y';"),
+            ["WhereExistsSubSelectThenAnd"] = (@"select a from t where exists (select 1 from u) and b = 2;",
+@"SELECT
+    a
+FROM
+    t
+WHERE EXISTS
+    (
+        SELECT
+            1
+        FROM
+            u
+    )
+    AND b = 2;"),
         };
 
         public static TheoryData<string> CaseNames => new(Cases.Keys);

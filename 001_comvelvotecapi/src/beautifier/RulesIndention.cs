@@ -139,15 +139,16 @@ namespace com.velvotec.api.beautifier
                     {
                         Token tokenLead = tokenlist.getFirstBeforeBracket(tokenLast);
                         // A new statement after a subquery in brackets lines up with the outer
-                        // statement's master keyword; any other token lines up with the token
-                        // before the bracket.
+                        // statement's master keyword; any other token lines up with the opening
+                        // bracket, which is where the token before it puts its next line (e.g. 4
+                        // under "WHERE EXISTS", whose own primary indent is 0).
                         if (token.roleStmt.isStartSQL())
                         {
                             token.ind.alignAndLock(tokenLead.getSQL().getMasterKeyword(), 0);
                         }
                         else
                         {
-                            token.ind.alignAndLock(tokenLead, 0);
+                            token.ind.alignAndLock(brend.getStartToken(), 0);
                         }
                     }
                     else
