@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Xunit;
@@ -20,8 +21,8 @@ namespace ZallaVik.Tests
         {
             var page = (VelvoTec.OptionsGeneralDialog)FormatterServices.GetUninitializedObject(typeof(VelvoTec.OptionsGeneralDialog));
             page.PathToVelvoTec = "/data/velvo";
-            var control = new VelvoTec.OptionsGeneralUserControl { optionsGeneralDialog = page };
-            control.Initialise();
+            Control control = Window(page);
+            AssertInside(control);
             TextBox path = control.Controls.OfType<TextBox>().Single();
             Assert.Equal("/data/velvo", path.Text);
 
@@ -33,11 +34,23 @@ namespace ZallaVik.Tests
         public void LicenseControl_ShowsTheSharedLicence_AndRefusesAWrongKey()
         {
             SharedProfileStorage.WriteSharedLicenseFile("Ann", "Lee", "Pro", "AAA-1-BBB", "2099-01-01");
-            var control = new OptionsLicenseUserControl();
-            control.Initialise();
+            Control control = Window((OptionsLicenseDialog)FormatterServices.GetUninitializedObject(typeof(OptionsLicenseDialog)));
+            AssertInside(control);
             Assert.Equal(new[] { "Ann", "Lee", "Pro", "AAA-1-BBB", "2099-01-01" }, control.Controls.OfType<TextBox>().Select(b => b.Text));
             Assert.False(control.Controls.OfType<CheckBox>().Single().Checked);
             Assert.StartsWith("No valid license", control.Controls.OfType<Label>().Last().Text);
+        }
+
+        // The control as the page's Window getter makes it (DialogPage declares Window protected).
+        private static Control Window(object page)
+        {
+            return (Control)page.GetType().GetProperty("Window", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+        }
+
+        private static void AssertInside(Control page)
+        {
+            foreach (Control c in page.Controls)
+                Assert.True(page.ClientRectangle.Contains(c.Bounds), c.GetType().Name + " " + c.Bounds + " outside " + page.ClientRectangle);
         }
     }
 }

@@ -24,6 +24,7 @@ namespace VelvoTec
 
         public OptionsGeneralUserControl()
         {
+            this.Size = new Size(370, 130);
             labelPath = new Label();
             labelPath.Text = "Path to VelvoTec:";
             labelPath.AutoSize = true;
@@ -60,7 +61,6 @@ namespace VelvoTec
             this.Controls.Add(buttonBrowse);
             this.Controls.Add(checkBoxUseExternalPath);
             this.Controls.Add(labelHint);
-            this.Size = new Size(370, 130);
         }
 
         /// <summary>

@@ -26,6 +26,7 @@ namespace ZallaVik
 
         public OptionsLicenseUserControl()
         {
+            this.Width = 390;
             int y = 6;
             textBoxName1 = addRow("First name:", ref y);
             textBoxName2 = addRow("Last name:", ref y);
@@ -56,7 +57,7 @@ namespace ZallaVik
             labelStatus.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.Controls.Add(labelStatus);
 
-            this.Size = new Size(390, y + 26);
+            this.Height = y + 26;
         }
 
         private TextBox addRow(string text, ref int y)
