@@ -209,7 +209,11 @@ WHERE EXISTS
             return f.getFormattedSQLinString().Replace("\r", "");
         }
 
-        private static string Squeezed(string s) => Regex.Replace(s, @"\s+", "").ToLowerInvariant();
+        // The tokens of a text: literals and quoted names, words and numbers, and each other sign.
+        private static IEnumerable<string> Tokens(string s) =>
+            Regex.Matches(s, @"'(?:[^']|'')*'|""[^""]*""|\[[^\]]*\]|[\w@#$]+|\S").Select(m => m.Value.ToLowerInvariant());
+
+        private const string Batch = "use shop\ngo\ncreate table t_log (id int\nnot\nnull)\nGO\nselect a\nfrom t_log o\njoin c\non c.id = o.id\nwhere id = 1\ngroup\nby a\ngo\nexec dbo.p_clean\nGO";
 
         [Theory]
         [MemberData(nameof(CaseNames))]
@@ -221,10 +225,20 @@ WHERE EXISTS
         [Fact]
         public void OnlyBlanksBreaksAndCaseChange()
         {
-            foreach ((string sql, string _) in Cases.Values)
+            foreach (string sql in Cases.Values.Select(c => c.Sql).Append(Batch))
             {
-                Assert.Equal(Squeezed(sql), Squeezed(Format(sql)));
-                Assert.Equal(Squeezed(sql), Squeezed(Format(sql, "DATABASE", "ORACLE")));
+                Assert.Equal(Tokens(sql), Tokens(Format(sql)));
+                Assert.Equal(Tokens(sql), Tokens(Format(sql, "DATABASE", "ORACLE")));
+            }
+            Assert.Equal(Tokens(Batch), Tokens(Format(Batch, "LBB_WHERE", "false")));
+        }
+
+        [Fact]
+        public void GoAloneOnItsLineKeepsItsLine()
+        {
+            foreach (string formatted in new[] { Format(Batch), Format(Batch, "LB_ONELINESQL", "true") })
+            {
+                Assert.Equal(4, formatted.Split('\n').Count(l => l.Trim().Equals("go", StringComparison.OrdinalIgnoreCase)));
             }
         }
 

@@ -23,22 +23,33 @@ namespace com.velvotec.api.beautifier {
 
 
         /// <summary>
-        /// Restores the input line breaks on every token, with no line breaks after the token.
+        /// Restores the input line breaks and blanks on every token, with no line breaks after the
+        /// token.
         /// </summary>
         public static void copyLinebreakFromInput() {
             tokenlist.resetLoopIndex();
             while (tokenlist.hasMoreTokens()) {
                 Token t = tokenlist.getNextAfterHasMore();
                 t.lbr.setNbrOfLinebreaks(t.inp.getNbrOfLinebreaks(), 0);
+                t.spa.setNbrOfBlanks(t.inp.getNbrOfBlanks());
             }
         }
 
 
         /// <summary>
-        /// Stops at the first token outside SQL, so only a leading SQL statement is joined onto one
-        /// line.
+        /// A GO or / keeps its own line. Then it stops at the first token outside SQL, so only a
+        /// leading SQL statement is joined onto one line.
         /// </summary>
         public static void setLinebreak1LineSQL() {
+            tokenlist.resetLoopIndex();
+            while (tokenlist.hasMoreTokens()) {
+                Token t = tokenlist.getNextAfterHasMore();
+                keepDelimiterLine(t);
+                t.lbr.setNbrOfLinebreaksBeforeTMax(t.getLastNonEmpty().lbr.getNbrOfLinebreaksAfterT());
+                if (t.lbr.getNbrOfLinebreaksBeforeT() > 0) {
+                    t.spa.setNbrOfBlanks(t.inp.getNbrOfBlanks());
+                }
+            }
             tokenlist.resetLoopIndex();
             while (tokenlist.hasMoreTokens()) {
                 Token t = tokenlist.getNextAfterHasMore();
@@ -61,11 +72,24 @@ namespace com.velvotec.api.beautifier {
         public static void applyFinal(Token token) {
             setLinebreakComment(token);
             token.lbr.setNbrOfLinebreaksBeforeTMax(token.getLastNonEmpty().lbr.getNbrOfLinebreaksAfterT());
+            keepDelimiterLine(token);
             removeSmallSQLLinebreak(token);
             applyGuiKeepEmptyLines(token);
             // Index 1 always starts on its own line, whatever the earlier steps set.
             if (token.getIndex() == 1) {
                 token.lbr.setNbrOfLinebreaks(1, null);
+            }
+        }
+
+
+        /// <summary>
+        /// A delimiter other than ";" (GO, /) is one only where it stood alone on its input line,
+        /// and it keeps that line: a break before it and one after it.
+        /// </summary>
+        private static void keepDelimiterLine(Token token) {
+            if (token.roleToken.isDelimiter() && token.notEq(";")) {
+                token.lbr.setNbrOfLinebreaksBeforeTMax(1);
+                token.lbr.setNbrOfLinebreaksAfterT(Math.Max(1, token.lbr.getNbrOfLinebreaksAfterT()));
             }
         }
 
@@ -225,9 +249,6 @@ namespace com.velvotec.api.beautifier {
             }
 
             if (token.roleStmt.isInSQL()) {
-                if (token.inp.getNbrOfLinebreaks() > 0) {
-                    token.spa.setNbrOfBlanksMax(1);
-                }
                 token.lbr.setNbrOfLinebreaks(0, 0);
             }
         }

@@ -155,12 +155,15 @@ namespace com.velvotec.api.beautifier {
 
         private static void applyGuiSpacesRules(Token token) {
             // Blanks before a token that starts a line are cleared, except in block comments
-            // unless the option to align them left is set.
+            // unless the option to align them left is set: there the input blanks stay.
             if (!token.roleToken.isInParaComment() ||
                 (token.roleToken.isInParaComment() && gui.ist(Option.ALI_LEFTPARACOMMENT))) {
                 if (token.lbr.getNbrOfLinebreaksBeforeT() > 0) {
                     token.spa.setNbrOfBlanks(0);
                 }
+            }
+            else if (token.lbr.getNbrOfLinebreaksBeforeT() > 0) {
+                token.spa.setNbrOfBlanks(token.inp.getNbrOfBlanks());
             }
 
             // Blanks are reduced to one only inside formatted text or at the start of a zone that

@@ -387,15 +387,15 @@ namespace com.velvotec.api.tokens.token
         }
 
         /// <summary>
-        /// Called once all tokens are added. It copies input blanks into the spacing, and then
-        /// shrinks the max and loop index by one, which excludes the last slot from every later
-        /// scan.
+        /// Called once all tokens are added. It copies input blanks into the spacing, where an input
+        /// line break counts as at least one blank, and then shrinks the max and loop index by one,
+        /// which excludes the last slot from every later scan.
         /// </summary>
         public virtual void finaliseTokenList()
         {
             foreach (Token token in tokenArrayList)
             {
-                token.spa.setNbrOfBlanks(token.inp.getNbrOfBlanks());
+                token.spa.setNbrOfBlanks(token.inp.getNbrOfLinebreaks() > 0 ? Math.Max(1, token.inp.getNbrOfBlanks()) : token.inp.getNbrOfBlanks());
             }
             maxNbrOfTokens--;
             loopIndex--;
