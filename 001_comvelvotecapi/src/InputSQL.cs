@@ -16,13 +16,14 @@ namespace com.velvotec.api
     ///  - a host variable :name;
     ///  - a string literal '...' (with '' inside, and an N, E, X or B prefix);
     ///  - a quoted name "...", [...] or `...` (and names joined to it with dots);
-    ///  - a line comment "--..." up to the end of its line, without the line break;
-    ///  - a paragraph comment "/* ... */", line breaks inside included;
+    ///  - a line comment "--..." up to the end of its line, and a paragraph comment "/* ... */",
+    ///    each as its words (what stands between blanks and line breaks);
     ///  - an operator of two or three characters (&lt;&gt;, !=, &lt;=, &gt;=, :=, =&gt;, ||, **, ::, ...);
     ///  - any other character alone: ( ) , ; + - * / = &lt; &gt; . : ...
-    /// Comments, literals and quoted names carry their role (start and end on the same token), so
-    /// they are outside the format zone from the start; a token equal to DELIMITER1..3 is marked
-    /// as delimiter.
+    /// Comments, literals and quoted names carry their role (a comment's first word its start, the
+    /// others inside and its last word its end; a literal or quoted name start and end on the same
+    /// token), so they are outside the format zone from the start; a token equal to DELIMITER1..3
+    /// is marked as delimiter.
     /// </summary>
     public class InputSQL
     {
@@ -31,6 +32,7 @@ namespace com.velvotec.api
             OTHER,
             LINECOMMENT,
             PARACOMMENT,
+            COMMENTWORD,
             LITERAL,
             QUOTEDNAME
         }
@@ -60,6 +62,8 @@ namespace com.velvotec.api
             Token token = tokenlist.addTokenWithoutText();
             int pos = 0;
             int len = sql == null ? 0 : sql.Length;
+            // The end of the comment being read: up to there each word is a token of its own.
+            int commentEnd = 0;
 
             while (pos < len)
             {
@@ -83,8 +87,17 @@ namespace com.velvotec.api
                     continue;
                 }
 
-                Kind kind;
-                int end = endOfToken(sql, pos, out kind);
+                Kind kind = Kind.COMMENTWORD;
+                int end = pos < commentEnd ? pos : endOfToken(sql, pos, out kind);
+                if (kind == Kind.LINECOMMENT || kind == Kind.PARACOMMENT)
+                {
+                    commentEnd = end;
+                    end = pos;
+                }
+                while (end < commentEnd && !char.IsWhiteSpace(sql[end]))
+                {
+                    end++;
+                }
                 token.setText(sql.Substring(pos, end - pos));
                 kinds.Add(kind);
                 pos = end;
@@ -98,8 +111,8 @@ namespace com.velvotec.api
         }
 
         /// <summary>
-        /// Comments, literals and quoted names get start and end of their zone on the same token;
-        /// delimiters are marked. kinds[0] belongs to token 1.
+        /// A comment's words get start, inside and end of its zone; literals and quoted names get
+        /// start and end on the same token; delimiters are marked. kinds[0] belongs to token 1.
         /// </summary>
         private static void setRoles(TokenList tokenlist, IList<Kind> kinds, OptionsApi gui)
         {
@@ -110,12 +123,21 @@ namespace com.velvotec.api
                 {
                     case Kind.LINECOMMENT:
                         t.roleToken.setStartLineComment();
-                        t.roleToken.setEndLineComment();
                         break;
 
                     case Kind.PARACOMMENT:
                         t.roleToken.setStartParaComment();
-                        t.roleToken.setEndParaComment();
+                        break;
+
+                    case Kind.COMMENTWORD:
+                        if (tokenlist.getToken(i - 1).roleToken.isInLineComment())
+                        {
+                            t.roleToken.setInLineComment();
+                        }
+                        else
+                        {
+                            t.roleToken.setInParaComment();
+                        }
                         break;
 
                     case Kind.LITERAL:
@@ -134,6 +156,18 @@ namespace com.velvotec.api
                             t.roleToken.setDelimiter(true);
                         }
                         break;
+                }
+                // The last word of a comment ends it.
+                if (t.roleToken.isInComment() && (i == kinds.Count || kinds[i] != Kind.COMMENTWORD))
+                {
+                    if (t.roleToken.isInLineComment())
+                    {
+                        t.roleToken.setEndLineComment();
+                    }
+                    else
+                    {
+                        t.roleToken.setEndParaComment();
+                    }
                 }
             }
         }

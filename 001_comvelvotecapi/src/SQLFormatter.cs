@@ -89,10 +89,6 @@ namespace com.velvotec.api
             ParserPreparer.prepareTokenlistForParsing();
             // convert -- comment to /* */ comment
             ParserPreparer.replaceLineComment();
-            // convert /* with \n */ comment to multiline comment -> for further better processing
-            ParserPreparer.replaceParaComment();
-            // suppress all comments
-            ParserPreparer.suppressComment();
             // remove not necessary brackets
             ParserPreparer.removeUnnecessaryBrackets(
                   Skip.NIFZ                // NIFZ ignore: do now run for SP Statement, 2nd pass

@@ -40,11 +40,14 @@ namespace Security.Tests
             string sql = "select 'it''s a b', [my col], \"q x\", 1.5e3, t.a -- line c\n/* para\n c */ from t where a<>1;";
             TokenList tl = InputSQL.createTokenList(sql, new OptionsApi());
             Assert.Equal(new[] { "select", "'it''s a b'", ",", "[my col]", ",", "\"q x\"", ",", "1.5e3", ",", "t.a",
-                "-- line c", "/* para\n c */", "from", "t", "where", "a", "<>", "1", ";" }, Texts(tl));
-            Token line = tl.getTokenArrayList().First(t => t.getText() == "-- line c");
-            Assert.True(line.roleToken.isInComment());
-            Token para = tl.getTokenArrayList().First(t => t.getText().StartsWith("/*"));
-            Assert.True(para.roleToken.isInComment());
+                "--", "line", "c", "/*", "para", "c", "*/", "from", "t", "where", "a", "<>", "1", ";" }, Texts(tl));
+            // A comment comes as its words: the first starts its zone, the last ends it.
+            Token[] words = tl.getTokenArrayList().Where(t => t.roleToken.isInComment()).ToArray();
+            Assert.Equal(7, words.Length);
+            Assert.True(words[0].roleToken.isStartLineComment() && words[2].roleToken.isEndLineComment());
+            Assert.True(words[1].roleToken.isStartOrInLineComment() && !words[1].roleToken.isEndComment());
+            Assert.True(words[3].roleToken.isStartParaComment() && words[6].roleToken.isEndParaComment());
+            Assert.Equal(1, words[5].inp.getNbrOfLinebreaks());
         }
 
         [Fact]

@@ -180,6 +180,35 @@ FROM
     t /* and me */
 WHERE
     a = 'x y';"),
+            ["ProcedureWithComments"] = (@"create procedure dbo.p_comments @id int
+as
+begin
+  -- first: count
+  select @id = count(*) from t;
+  /* then update
+     the rows */
+  update t set a = 1 where id = @id; -- trailing
+  -- last
+end",
+@"CREATE PROCEDURE dbo.p_comments
+    @id INT
+AS
+BEGIN
+    -- first: count
+    SELECT
+        @id = COUNT ( *)
+    FROM
+        t;
+     /* then update
+         the rows */
+    UPDATE
+        t
+    SET
+        a = 1
+    WHERE
+        id = @id; -- trailing
+    -- last
+END"),
             ["WhereExistsSubSelectThenAnd"] = (@"select a from t where exists (select 1 from u) and b = 2;",
 @"SELECT
     a
@@ -254,6 +283,15 @@ WHERE EXISTS
         {
             string sql = "select a,\n  b from t\nwhere x = 1;";
             Assert.Equal(sql, Format(sql, "NOFORMATWHOLESQL", "true"));
+        }
+
+        [Fact]
+        public void CommentWordsFollowTheCommentOptions()
+        {
+            Assert.Equal("/* first line\nsecond line */\nSELECT\n    a\nFROM\n    t;",
+                Format("/* first line\n        second line */\nselect a from t;", "ALI_LEFTPARACOMMENT", "true"));
+            Assert.Equal("-- one two three four five six\n-- seven eight nine ten eleven\n-- twelve thirteen",
+                Format("-- one two three four five six seven eight nine ten eleven twelve thirteen", "LB_PAGEWIDTH", "30"));
         }
 
         [Fact]

@@ -37,14 +37,17 @@ namespace com.velvotec.api.beautifier {
 
 
         /// <summary>
-        /// A GO or / keeps its own line. Then it stops at the first token outside SQL, so only a
-        /// leading SQL statement is joined onto one line.
+        /// A GO or / keeps its own line, and a /* */ comment the lines inside it. Then it stops at
+        /// the first token outside SQL, so only a leading SQL statement is joined onto one line.
         /// </summary>
         public static void setLinebreak1LineSQL() {
             tokenlist.resetLoopIndex();
             while (tokenlist.hasMoreTokens()) {
                 Token t = tokenlist.getNextAfterHasMore();
                 keepDelimiterLine(t);
+                if (t.roleToken.isInParaComment() && !t.roleToken.isStartParaComment()) {
+                    t.lbr.setNbrOfLinebreaks(t.inp.getNbrOfLinebreaks(), null);
+                }
                 t.lbr.setNbrOfLinebreaksBeforeTMax(t.getLastNonEmpty().lbr.getNbrOfLinebreaksAfterT());
                 if (t.lbr.getNbrOfLinebreaksBeforeT() > 0) {
                     t.spa.setNbrOfBlanks(t.inp.getNbrOfBlanks());

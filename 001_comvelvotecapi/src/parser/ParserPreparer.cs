@@ -61,8 +61,9 @@ namespace com.velvotec.api.parser
 
 		/// <summary>
 		/// With one-line SQL a "--" comment would swallow the code after it, so it is written as
-		/// a /* */ comment; a "*/" inside its text is split by a blank so the comment stays closed
-		/// at its end. Otherwise line comments stay as they are.
+		/// a /* */ comment: its first word's "--" becomes "/*" and its last word gets " */"; a "*/"
+		/// inside its words is split by a blank so the comment stays closed at its end. Otherwise
+		/// line comments stay as they are.
 		/// </summary>
 		public static void replaceLineComment()
 		{
@@ -76,67 +77,21 @@ namespace com.velvotec.api.parser
 			{
 				Token token = tokenlist.getNextAfterHasMore();
 
-				if (!token.roleToken.isStartLineComment())
+				if (!token.roleToken.isInLineComment())
 				{
 					continue;
 				}
-				string text = token.getText().Substring(2).Replace("*/", "* /").TrimEnd();
-				token.setText("/*" + text + " */");
-				tokenlist.setLineCommentReplaced(true);
-			}
-		}
-
-		/// <summary>
-		/// A /* */ comment over several lines keeps its lines; the line breaks inside it are
-		/// written as the output's line breaks.
-		/// </summary>
-		public static void replaceParaComment()
-		{
-			tokenlist.resetLoopIndex();
-			while (tokenlist.hasMoreTokens())
-			{
-				Token token = tokenlist.getNextAfterHasMore();
-
-				if (!token.roleToken.isStartParaComment())
+				string text = token.getText().Replace("*/", "* /");
+				if (token.roleToken.isStartLineComment())
 				{
-					continue;
+					text = "/*" + text.Substring(2);
+					tokenlist.setLineCommentReplaced(true);
 				}
-				string text = token.getText();
-				if (text.IndexOf('\n') < 0 && text.IndexOf('\r') < 0)
+				if (token.roleToken.isEndLineComment())
 				{
-					continue;
+					text = text + " */";
 				}
-				text = text.Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", Environment.NewLine);
 				token.setText(text);
-			}
-		}
-
-		/// <summary>
-		/// Every comment token is set out of the format zone, so the parsers skip it (Skip.IS_IN_COMMENT,
-		/// Skip.NIFZ). The tokenizer marks the comments it reads; a comment text that reached the
-		/// list without its role gets it here.
-		/// </summary>
-		public static void suppressComment()
-		{
-			tokenlist.resetLoopIndex();
-			while (tokenlist.hasMoreTokens())
-			{
-				Token token = tokenlist.getNextAfterHasMore();
-
-				if (token.roleToken.isInComment() || token.roleToken.isNotInFormatZone())
-				{
-					continue;
-				}
-				if (token.getText().StartsWith("--", StringComparison.Ordinal))
-				{
-					token.roleToken.setStartLineComment();
-					token.roleToken.setEndLineComment();
-				}
-				else if (token.getText().StartsWith("/*", StringComparison.Ordinal))
-				{
-					token.roleToken.setStartParaComment();
-					token.roleToken.setEndParaComment();
-				}
 			}
 		}
 
