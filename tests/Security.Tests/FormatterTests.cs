@@ -301,5 +301,14 @@ WHERE EXISTS
             Assert.Equal("SEL\n    a\nFROM\n    t;", Format(sql, "DATABASE", "TERADATA"));
             Assert.StartsWith("sel a", Format(sql));
         }
+
+        [Fact]
+        public void EachAssignmentStartsItsLine()
+        {
+            const string sql = "begin\na := 1;\nb := 2;\nc := a + b;\nd := c * 2;\nend;";
+            const string layout = "BEGIN\n    a := 1;\n    b := 2;\n    c := a + b;\n    d := c * 2;\nEND;";
+            Assert.Equal(layout, Format(sql));
+            Assert.Equal(layout, Format(sql, "DATABASE", "ORACLE"));
+        }
     }
 }

@@ -35,7 +35,9 @@ namespace com.velvotec.api.parser.anchor
 				{
 					continue;
 				}
-				if (token.isAlso(KG.SP_HEADER, KG.SP_STMT_STARTER))
+				// An assignment "x := …" after a ";" is a statement too, as SET is.
+				if (token.isAlso(KG.SP_HEADER, KG.SP_STMT_STARTER)
+					|| tokenlist.getNextNoComment(token).eq(":=") && tokenlist.getLastNoComment(token).eq(";"))
 				{
 					token.roleStmt.setStartSP();
 					token.setSPS(token);
