@@ -310,5 +310,14 @@ WHERE EXISTS
             Assert.Equal(layout, Format(sql));
             Assert.Equal(layout, Format(sql, "DATABASE", "ORACLE"));
         }
+
+        [Fact]
+        public void TypeArgumentsStayOnOneLine()
+        {
+            Assert.Equal("CREATE TABLE t (\n    pct DECIMAL (10, 2),\n    rid INT IDENTITY (1, 1)\n);",
+                Format("create table t (pct decimal(10,2), rid int identity(1,1));"));
+            Assert.StartsWith("CREATE PROCEDURE p\n    @pct DECIMAL (5, 2) = 10.0,\n",
+                Format("create procedure p @pct decimal(5,2) = 10.0, @n int as begin select @n = 1; end", "DATABASE", "ORACLE"));
+        }
     }
 }

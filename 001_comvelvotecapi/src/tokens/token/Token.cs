@@ -219,9 +219,10 @@ namespace com.velvotec.api.tokens.token
 
         public virtual bool commaInBracketCanGetLinebreak()
         {
-            // With no bracket or no statement, or when inside the statement's own bracket, a break
-            // is always allowed; deeper brackets decide through isSurroundsCommaList.
-            if (!(bracket != null && sql != null) || sql.getMasterKeyword().getBracket() == bracket)
+            // With no bracket, outside any bracket when there is no statement (DDL, procedure code),
+            // or inside the statement's own bracket, a break is always allowed; deeper brackets
+            // decide through isSurroundsCommaList.
+            if (bracket == null || (sql == null ? bracket.getLevel() == 0 : sql.getMasterKeyword().getBracket() == bracket))
             {
                 return true;
             }
