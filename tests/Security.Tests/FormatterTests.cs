@@ -263,6 +263,13 @@ WHERE EXISTS
         }
 
         [Fact]
+        public void EscapeRulesReachLiteralsAndQuotedNames()
+        {
+            Assert.Equal("SELECT\n    \"\"A b\"\"\nFROM\n    t;", Format("select \"A b\" from t;", "FORMAT_LANGUAGE", "VBSTRING5"));
+            Assert.Equal("SELECT\n    ''it''''s''\nFROM\n    t;", Format("select 'it''s' from t;", "EDIT_REPL_SINGLEQUOTE", "true"));
+        }
+
+        [Fact]
         public void GoAloneOnItsLineKeepsItsLine()
         {
             foreach (string formatted in new[] { Format(Batch), Format(Batch, "LB_ONELINESQL", "true") })

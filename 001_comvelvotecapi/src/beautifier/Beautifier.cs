@@ -41,13 +41,13 @@ namespace com.velvotec.api.beautifier {
         }
 
         /// <summary>
-        /// Separate pass over tokens skipping Skip.NIFZ, applying only escape-character casing
-        /// rules.
+        /// Separate pass over tokens skipping comments and frozen zones, so literals and quoted
+        /// names reach the escape-character rules.
         /// </summary>
         public static void applyEscapeCharRules() {
             tokenlist.resetLoopIndex();
             while (tokenlist.hasMoreTokens()) {
-                Token token = tokenlist.getNextAfterHasMore(Skip.NIFZ);
+                Token token = tokenlist.getNextAfterHasMore(Skip.IS_IN_COMMENT, Skip.IS_IN_FROZEN_ZONE);
                 RulesCase.applyEscapeCharRules(token);
             }
         }
