@@ -222,6 +222,15 @@ WHERE EXISTS
             u
     )
     AND b = 2;"),
+            ["DoubleBracketLosesItsOuterPairButARowValueKeepsIt"] = (@"select a from t where ((a = 1)) and (b = 2) and (a, b) in ((1, 2));",
+@"SELECT
+    a
+FROM
+    t
+WHERE
+    (a = 1)
+    AND (b = 2)
+    AND (a, b) IN ( (1, 2));"),
         };
 
         public static TheoryData<string> CaseNames => new(Cases.Keys);
@@ -256,8 +265,10 @@ WHERE EXISTS
         {
             foreach (string sql in Cases.Values.Select(c => c.Sql).Append(Batch))
             {
-                Assert.Equal(Tokens(sql), Tokens(Format(sql)));
-                Assert.Equal(Tokens(sql), Tokens(Format(sql, "DATABASE", "ORACLE")));
+                // A double bracket loses its outer pair.
+                string expected = sql.Replace("((a = 1))", "(a = 1)");
+                Assert.Equal(Tokens(expected), Tokens(Format(sql)));
+                Assert.Equal(Tokens(expected), Tokens(Format(sql, "DATABASE", "ORACLE")));
             }
             Assert.Equal(Tokens(Batch), Tokens(Format(Batch, "LBB_WHERE", "false")));
         }

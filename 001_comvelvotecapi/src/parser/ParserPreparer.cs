@@ -96,11 +96,69 @@ namespace com.velvotec.api.parser
 		}
 
 		/// <summary>
-		/// Brackets are kept: the formatted SQL may differ from the input only in blanks, line breaks
-		/// and letter case, so no bracket is taken out, not even a double one as in "((x))".
+		/// A bracket pair whose whole content is one other pair loses the outer pair, so "((x))"
+		/// becomes "(x)"; each removed pair is counted, and the brackets are then bound again. The
+		/// texts of the inner pair are the ones emptied, so the blanks and line breaks of the input
+		/// around the whole stay. The outer pair stays when the inner one holds nothing, a comma at
+		/// its own level (a row value such as "((1, 2))") or a sub-select, which the outer pair gives
+		/// another meaning (IN ((SELECT ...)) is a list of one value). The tokens the skip values skip
+		/// are left alone.
 		/// </summary>
 		public static void removeUnnecessaryBrackets(params Skip[] skipValues)
 		{
+			int removed = tokenlist.getNbrOfBracketsRemoved();
+
+			tokenlist.resetLoopIndex();
+			while (tokenlist.hasMoreTokens())
+			{
+				Token token = tokenlist.getNextAfterHasMore(skipValues);
+				Token tInner = token.getNextNonEmpty();
+				Token tInnerClose = getClosingBracket(tInner);
+
+				while (token.eq("(") && tInner.eq("(") && tInnerClose.getNextNonEmpty() == getClosingBracket(token)
+					&& tInner.getNextNonEmpty() != tInnerClose && !tInner.getNextNonEmpty().eqLc("select", "with") && !hasCommaAtOwnLevel(tInner, tInnerClose))
+				{
+					tInner.setToNull();
+					tInnerClose.setToNull();
+					tokenlist.increaseNbrOfBracketsRemoved();
+					tInner = token.getNextNonEmpty();
+					tInnerClose = getClosingBracket(tInner);
+				}
+			}
+			if (tokenlist.getNbrOfBracketsRemoved() > removed)
+			{
+				tokenlist.setBracketlist(new BracketList(tokenlist));
+				prepareTokenlistForParsing();
+			}
+		}
+
+		/// <summary>
+		/// The ")" bound to the bracket of the given "(", or t0.
+		/// </summary>
+		private static Token getClosingBracket(Token open)
+		{
+			for (Token t = open.getNextNonEmpty(); open.eq("(") && t != tokenlist.getZero().t0; t = t.getNextNonEmpty())
+			{
+				if (t.eq(")") && t.getBracket() == open.getBracket())
+				{
+					return t;
+				}
+			}
+			return tokenlist.getZero().t0;
+		}
+
+		private static bool hasCommaAtOwnLevel(Token open, Token close)
+		{
+			int depth = 0;
+			for (Token t = open.getNextNonEmpty(); t != close; t = t.getNextNonEmpty())
+			{
+				depth += t.eq("(") ? 1 : t.eq(")") ? -1 : 0;
+				if (depth == 0 && t.eq(","))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>
