@@ -276,18 +276,6 @@ namespace com.velvotec.api.options
 		{
 			return nameValue;
 		}
-
-		public static Option valueOf(string name)
-		{
-			foreach (Option enumInstance in Option.valueList)
-			{
-				if (enumInstance.nameValue == name)
-				{
-					return enumInstance;
-				}
-			}
-			throw new System.ArgumentException(name);
-		}
 	}
 
 }

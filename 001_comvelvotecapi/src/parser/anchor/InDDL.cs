@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using com.velvotec.api.enums;
-using com.velvotec.api.options;
 using com.velvotec.api.tokens;
 using com.velvotec.api.tokens.token;
 using com.velvotec.utilities.java;
@@ -16,8 +15,6 @@ namespace com.velvotec.api.parser.anchor
 	{
 		protected internal static TokenList tokenlist;
 
-		private static OptionsApi gui;
-
 		/// <summary>
 		/// Words that start another statement when a DDL has no ";". The SQL and SP parsers run
 		/// later, so they are known here by their text.
@@ -29,7 +26,6 @@ namespace com.velvotec.api.parser.anchor
 		public static void init(TokenList tl)
 		{
 			tokenlist = tl;
-			gui = tl.getGui();
 		}
 
 		public static void parseStartDDL(params Skip[] skipValues)

@@ -1,5 +1,4 @@
 using com.velvotec.api.enums;
-using com.velvotec.api.options;
 using com.velvotec.api.tokens;
 using com.velvotec.api.tokens.token;
 using com.velvotec.utilities.java;
@@ -16,12 +15,9 @@ namespace com.velvotec.api.parser.anchor
 	{
 		protected internal static TokenList tokenlist;
 
-		private static OptionsApi gui;
-
 		public static void init(TokenList tl)
 		{
 			tokenlist = tl;
-			gui = tl.getGui();
 		}
 
 		public static void parseStartSP(params Skip[] skipValues)

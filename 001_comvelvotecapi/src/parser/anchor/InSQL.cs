@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using com.velvotec.api.enums;
-using com.velvotec.api.options;
 using com.velvotec.api.parser.regex;
 using com.velvotec.api.tokens;
 using com.velvotec.api.tokens.token;
@@ -17,8 +16,6 @@ namespace com.velvotec.api.parser.anchor
 	public class InSQL
 	{
 		protected internal static TokenList tokenlist;
-
-		private static OptionsApi gui;
 
 		/// <summary>
 		/// Words that start a statement of a procedure; outside a CASE and at the level of the root
@@ -37,7 +34,6 @@ namespace com.velvotec.api.parser.anchor
 		public static void init(TokenList tl)
 		{
 			tokenlist = tl;
-			gui = tl.getGui();
 		}
 
 		/// <summary>

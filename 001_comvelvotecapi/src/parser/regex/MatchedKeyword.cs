@@ -10,7 +10,6 @@ namespace com.velvotec.api.parser.regex
 	/// </summary>
 	public class MatchedKeyword
 	{
-		private readonly Token token;
 		private KG group = KG.NONE;
 		private KN kname = KN.NONE;
 		private MatchAction matchActions;
@@ -18,7 +17,6 @@ namespace com.velvotec.api.parser.regex
 
 		public MatchedKeyword(Token t)
 		{
-			token = t;
 		}
 
 		public virtual bool eq(KN kn)

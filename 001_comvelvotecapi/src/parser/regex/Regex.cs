@@ -38,7 +38,6 @@ namespace com.velvotec.api.parser.regex
 		private ConcatMode concatMode = ConcatMode.FIX_TOKENNBR_WITH_ONE_BLANK;
 		private int nbrOfTokensForMatching = NBR_OF_TOKENS_FOR_MATCHING_DEFAULT;
 		private string firstStringToTest;
-		private RegexFirstStringAction firstStringAction = RegexFirstStringAction.STARTWITH;
 		private RegexNet pattern;
 
 		public Regex(string regex) : this(regex, KG.NONE, KN.UNDEF)
@@ -189,24 +188,16 @@ namespace com.velvotec.api.parser.regex
 
 		private bool isFirstStringMatching(string text)
 		{
-			if (firstStringAction == RegexFirstStringAction.NONE || string.IsNullOrEmpty(firstStringToTest))
+			if (string.IsNullOrEmpty(firstStringToTest))
 			{
 				return true;
 			}
-			switch (firstStringAction)
+			// The first word may reach into the next adjacent token in ALL_ADJACENT_TOKENS.
+			if (concatMode == ConcatMode.ALL_ADJACENT_TOKENS && text.Length < firstStringToTest.Length)
 			{
-				case RegexFirstStringAction.EQUAL:
-					return text.Equals(firstStringToTest, StringComparison.OrdinalIgnoreCase);
-				case RegexFirstStringAction.ENDSWITH:
-					return text.EndsWith(firstStringToTest, StringComparison.OrdinalIgnoreCase);
-				default:
-					// The first word may reach into the next adjacent token in ALL_ADJACENT_TOKENS.
-					if (concatMode == ConcatMode.ALL_ADJACENT_TOKENS && text.Length < firstStringToTest.Length)
-					{
-						return firstStringToTest.StartsWith(text, StringComparison.OrdinalIgnoreCase);
-					}
-					return text.StartsWith(firstStringToTest, StringComparison.OrdinalIgnoreCase);
+				return firstStringToTest.StartsWith(text, StringComparison.OrdinalIgnoreCase);
 			}
+			return text.StartsWith(firstStringToTest, StringComparison.OrdinalIgnoreCase);
 		}
 
 		public virtual Regex setConcatMode(ConcatMode mode)
@@ -216,24 +207,12 @@ namespace com.velvotec.api.parser.regex
 			return this;
 		}
 
-		public virtual ConcatMode getConcatMode()
-		{
-			return concatMode;
-		}
-
 		/// <summary>
 		/// Replaces the first word tested before matching; "" tests nothing.
 		/// </summary>
 		public virtual Regex setFirstStringToTest(string s)
 		{
 			firstStringToTest = s;
-			return this;
-		}
-
-		public virtual Regex setFirstStringToTest(string s, RegexFirstStringAction action)
-		{
-			firstStringToTest = s;
-			firstStringAction = action;
 			return this;
 		}
 

@@ -9,8 +9,8 @@ namespace com.velvotec.api.tokens.token
     /// belongs to an SQL, DDL or SP statement (isSQL, isDDL, isSP: formatted by that statement's
     /// beautifier), starts or ends one, or lies inside one. The skip rules of TokenList read them:
     /// IS_SQL/IS_DDL/IS_SP, IS_IN_SQL/IS_IN_DDL/IS_IN_SP, IS_NOT_IN_SQL/IS_NOT_IN_SP (IS_NOT_IN_DDL reads !isInDDL),
-    /// IS_IN_SQL_SEMICOLON/IS_NOT_IN_SQL_SEMICOLON. Every flag starts false. Each setter takes the
-    /// new value, true when left out.
+    /// IS_IN_SQL_SEMICOLON/IS_NOT_IN_SQL_SEMICOLON. Every flag starts false. Each setter sets its
+    /// flag; setDDL takes the new value, true when left out.
     /// </summary>
     public class TokenRoleStatement
     {
@@ -53,10 +53,10 @@ namespace com.velvotec.api.tokens.token
             return sql;
         }
 
-        public virtual void setSQL(bool b = true)
+        public virtual void setSQL()
         {
-            trace(b);
-            sql = b;
+            trace(true);
+            sql = true;
         }
 
         public virtual bool isStartSQL()
@@ -64,10 +64,10 @@ namespace com.velvotec.api.tokens.token
             return startSQL;
         }
 
-        public virtual void setStartSQL(bool b = true)
+        public virtual void setStartSQL()
         {
-            trace(b);
-            startSQL = b;
+            trace(true);
+            startSQL = true;
         }
 
         public virtual bool isEndSQL()
@@ -75,10 +75,10 @@ namespace com.velvotec.api.tokens.token
             return endSQL;
         }
 
-        public virtual void setEndSQL(bool b = true)
+        public virtual void setEndSQL()
         {
-            trace(b);
-            endSQL = b;
+            trace(true);
+            endSQL = true;
         }
 
         /// <summary>
@@ -89,10 +89,10 @@ namespace com.velvotec.api.tokens.token
             return endRootSQL;
         }
 
-        public virtual void setEndRootSQL(bool b = true)
+        public virtual void setEndRootSQL()
         {
-            trace(b);
-            endRootSQL = b;
+            trace(true);
+            endRootSQL = true;
         }
 
         public virtual bool isInSQL()
@@ -105,10 +105,10 @@ namespace com.velvotec.api.tokens.token
             return !inSQL;
         }
 
-        public virtual void setInSQL(bool b = true)
+        public virtual void setInSQL()
         {
-            trace(b);
-            inSQL = b;
+            trace(true);
+            inSQL = true;
         }
 
         /// <summary>
@@ -120,10 +120,10 @@ namespace com.velvotec.api.tokens.token
             return inSQLSemicolon;
         }
 
-        public virtual void setInSQLSemicolon(bool b = true)
+        public virtual void setInSQLSemicolon()
         {
-            trace(b);
-            inSQLSemicolon = b;
+            trace(true);
+            inSQLSemicolon = true;
         }
 
         /// <summary>
@@ -134,10 +134,10 @@ namespace com.velvotec.api.tokens.token
             return inSmallSQL;
         }
 
-        public virtual void setInSmallSQL(bool b = true)
+        public virtual void setInSmallSQL()
         {
-            trace(b);
-            inSmallSQL = b;
+            trace(true);
+            inSmallSQL = true;
         }
 
         /// <summary>
@@ -178,10 +178,10 @@ namespace com.velvotec.api.tokens.token
             return startDDL;
         }
 
-        public virtual void setStartDDL(bool b = true)
+        public virtual void setStartDDL()
         {
-            trace(b);
-            startDDL = b;
+            trace(true);
+            startDDL = true;
         }
 
         public virtual bool isEndDDL()
@@ -189,10 +189,10 @@ namespace com.velvotec.api.tokens.token
             return endDDL;
         }
 
-        public virtual void setEndDDL(bool b = true)
+        public virtual void setEndDDL()
         {
-            trace(b);
-            endDDL = b;
+            trace(true);
+            endDDL = true;
         }
 
         public virtual bool isInDDL()
@@ -200,10 +200,10 @@ namespace com.velvotec.api.tokens.token
             return inDDL;
         }
 
-        public virtual void setInDDL(bool b = true)
+        public virtual void setInDDL()
         {
-            trace(b);
-            inDDL = b;
+            trace(true);
+            inDDL = true;
         }
 
         // SP
@@ -212,10 +212,10 @@ namespace com.velvotec.api.tokens.token
             return sp;
         }
 
-        public virtual void setSP(bool b = true)
+        public virtual void setSP()
         {
-            trace(b);
-            sp = b;
+            trace(true);
+            sp = true;
         }
 
         public virtual bool isStartSP()
@@ -223,10 +223,10 @@ namespace com.velvotec.api.tokens.token
             return startSP;
         }
 
-        public virtual void setStartSP(bool b = true)
+        public virtual void setStartSP()
         {
-            trace(b);
-            startSP = b;
+            trace(true);
+            startSP = true;
         }
 
         public virtual bool isEndSP()
@@ -234,10 +234,10 @@ namespace com.velvotec.api.tokens.token
             return endSP;
         }
 
-        public virtual void setEndSP(bool b = true)
+        public virtual void setEndSP()
         {
-            trace(b);
-            endSP = b;
+            trace(true);
+            endSP = true;
         }
 
         public virtual bool isInSP()
@@ -250,10 +250,10 @@ namespace com.velvotec.api.tokens.token
             return !inSP;
         }
 
-        public virtual void setInSP(bool b = true)
+        public virtual void setInSP()
         {
-            trace(b);
-            inSP = b;
+            trace(true);
+            inSP = true;
         }
     }
 }
