@@ -207,7 +207,8 @@ namespace com.velvotec.api.beautifier
 			}
 			if (token.eq(KN.ELSE_IF))
 			{
-				token.lbr.setNbrOfLinebreaks(1, gui.ist(Option.LBA_IF_ELSE) ? 1 : -1);
+				// ELSIF and ELSEIF keep their condition on their line, as IF does.
+				token.lbr.setNbrOfLinebreaks(1, gui.ist(token.eqLc("elsif", "elseif") ? Option.LBA_IF : Option.LBA_IF_ELSE) ? 1 : -1);
 				token.ind.alignAndLock(token.key.getAlignToken(), gui.ist(Option.IND_IF_ELSE) ? 1 : 0);
 				token.ind.setIndentLevelsAfterT(1);
 				return true;
@@ -287,13 +288,16 @@ namespace com.velvotec.api.beautifier
 				}
 				else
 				{
-					token.ind.alignAndLock(token.key.getAlignToken(), token.key.getAlignIncrement());
+					// The BEGIN of a body on the level of its header or declarations (SPSFlowControl).
+					token.ind.alignAndLock(token.key.getAlignToken(), token.key.getAlignIncrement() + (gui.ist(Option.IND_BEGIN_END) ? 1 : 0));
+					token.ind.setIndentLevelsAfterT(1);
 				}
 				return true;
 			}
 			if (token.isAlso(KN.END_BEGIN))
 			{
-				token.lbr.setNbrOfLinebreaks(1, 1);
+				// A label keeps its END's line: END f_tax;
+				token.lbr.setNbrOfLinebreaks(1, token.getNextNonEmpty().key.getTempMatchedKeyword().eq(KN.LABEL) ? 0 : 1);
 				token.ind.alignAndLock(token.key.getAlignToken(), 0);
 				// With BEGIN/END indenting on, END undoes the extra level after it so the code
 				// that follows goes back to the outer column.
@@ -711,6 +715,10 @@ namespace com.velvotec.api.beautifier
 					{
 						return true;
 					}
+					if (token.isAlso(KN.WHILE))
+					{
+						indentBody(token);
+					}
 
 					// A statement starter after a comma-split statement goes back out by the level
 					// that the comma added.
@@ -770,8 +778,7 @@ namespace com.velvotec.api.beautifier
 				if (token.isAlso(KN.IF))
 				{
 					token.lbr.setNbrOfLinebreaks(1, gui.ist(Option.LBA_IF) ? 1 : 0);
-					// IF and ELSE here add no indent level after themselves.
-					token.ind.setIndentLevelsAfterT(0);
+					indentBody(token);
 					return true;
 				}
 				if (token.isAlso(KN.ELSE_IF))
@@ -782,11 +789,69 @@ namespace com.velvotec.api.beautifier
 						return false;
 					}
 					token.lbr.setNbrOfLinebreaks(1, gui.ist(Option.LBA_IF_ELSE) ? 1 : 0);
-					token.ind.setIndentLevelsAfterT(0);
+					indentBody(token);
 					return true;
 				}
 
 				return false;
+			}
+
+			/// <summary>
+			/// IF, ELSE and WHILE govern the statement or BEGIN block after their condition. Before a
+			/// BEGIN, and an ELSE before the IF of an ELSE IF, they add no indent level after
+			/// themselves; one statement without BEGIN is one level in, and the token that ends it
+			/// takes the level back for the statement after it, once for each IF or WHILE it ends.
+			/// </summary>
+			private static void indentBody(Token token)
+			{
+				Token tBody = getBody(token);
+				if (tBody.isAlso(KG.SP_STMT_STARTER, KN.BEGIN) || token.isAlso(KN.ELSE_IF) && tBody.isAlso(KG.SP_STMT_STARTER, KN.IF))
+				{
+					token.ind.setIndentLevelsAfterT(0);
+					return;
+				}
+				token.ind.setIndentLevelsAfterT(1);
+				int levels = 1;
+				while (tBody.isAlso(KG.SP_STMT_STARTER, KN.IF) || tBody.isAlso(KG.SP_STMT_STARTER, KN.WHILE))
+				{
+					tBody = getBody(tBody);
+					levels++;
+				}
+				Token tEnd = getEndOfStatement(tBody);
+				tEnd.ind.setIndentLevelsAfterT(System.Math.Min(tEnd.ind.getIndentLevelsAfterT(), -levels));
+			}
+
+			/// <summary>
+			/// The first token after the condition of an IF or WHILE, or after an ELSE.
+			/// </summary>
+			private static Token getBody(Token token)
+			{
+				Token tEnd = token;
+				while (!tEnd.roleStmt.isEndSP() && !tEnd.isLastToken())
+				{
+					tEnd = tEnd.getNextNonEmpty();
+				}
+				return tokenlist.getNextNoComment(tEnd);
+			}
+
+			/// <summary>
+			/// A statement ends at its ";", or before the next statement on its bracket level; an SQL
+			/// runs on through the SQL that follows it (INSERT … SELECT).
+			/// </summary>
+			private static Token getEndOfStatement(Token tStart)
+			{
+				Token token = tStart;
+				while (!token.isLastToken() && !token.eq(";"))
+				{
+					Token tNext = tokenlist.getNextNoComment(token);
+					if (tNext.getBracketLevel() <= tStart.getBracketLevel() && (tNext.roleToken.isDelimiter() && tNext.notEq(";")
+						|| tNext.roleStmt.isStartSP() || tNext.roleStmt.isStartDDL() || tNext.roleStmt.isStartSQL() && !tStart.roleStmt.isStartSQL()))
+					{
+						break;
+					}
+					token = tNext;
+				}
+				return token;
 			}
 		}
 

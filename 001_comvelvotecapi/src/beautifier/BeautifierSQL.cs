@@ -344,7 +344,9 @@ namespace com.velvotec.api.beautifier
             // statement.
             token.ind.alignAndLock(token.getSQL().getRootSQL().getMasterKeyword(), 0);
 
-            token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_SEMIKOLON) ? 1 : 0,
+            // Without LBB_SEMIKOLON the delimiter stays on its statement's line, even after a
+            // keyword that asks for a break after itself (OPEN c1;).
+            token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_SEMIKOLON) ? 1 : -1,
                                          gui.ist(Option.LBA_SEMIKOLON_DOUBLE) ? 2 : 1);
             return true;
         }

@@ -18,6 +18,11 @@ namespace com.velvotec.api.beautifier
 
         public static void applyFinal(Token token)
         {
+            // GO or "/" alone on its line ends a batch at column 0, and what follows starts there.
+            if (token.roleToken.isDelimiter() && token.notEq(";"))
+            {
+                token.ind.alignAndLock(tokenlist.getZero().t0, 0);
+            }
             // A locked indent has already been fixed by an earlier rule and must not be
             // recalculated.
             if (token.ind.isAlignedAndLockedIndent())
@@ -122,13 +127,15 @@ namespace com.velvotec.api.beautifier
                 return;
             }
             Token tokenLast = token.getLastNonEmpty();
+            // Moved by the levels the end leaves after itself: the statement after the body of an
+            // IF goes back to the IF (BeautifierSP.SQLServer).
             if (tokenLast.roleStmt.isEndDDL())
             {
-                token.ind.alignAndLock(tokenLast.getDDL(), 0);
+                token.ind.alignAndLock(tokenLast.getDDL(), tokenLast.ind.getIndentLevelsAfterT());
             }
             else if (tokenLast.roleStmt.isEndRootSQL())
             {
-                token.ind.alignAndLock(tokenLast.getItsRootSql().getMasterKeyword(), 0);
+                token.ind.alignAndLock(tokenLast.getItsRootSql().getMasterKeyword(), tokenLast.ind.getIndentLevelsAfterT());
             }
             else if (tokenLast.roleStmt.isEndSQL())
             {
@@ -138,11 +145,12 @@ namespace com.velvotec.api.beautifier
                     if (brend.isSurroundsSQL())
                     {
                         Token tokenLead = tokenlist.getFirstBeforeBracket(tokenLast);
-                        // A new statement after a subquery in brackets lines up with the outer
-                        // statement's master keyword; any other token lines up with the opening
-                        // bracket, which is where the token before it puts its next line (e.g. 4
-                        // under "WHERE EXISTS", whose own primary indent is 0).
-                        if (token.roleStmt.isStartSQL())
+                        // A new statement after a subquery in brackets of an SQL lines up with
+                        // the outer statement's master keyword; any other token, and the body
+                        // after IF EXISTS (…), lines up with the opening bracket, which is where
+                        // the token before it puts its next line (e.g. 4 under "WHERE EXISTS",
+                        // whose own primary indent is 0).
+                        if (token.roleStmt.isStartSQL() && tokenLead.roleStmt.isInSQL())
                         {
                             token.ind.alignAndLock(tokenLead.getSQL().getMasterKeyword(), 0);
                         }

@@ -280,7 +280,8 @@ namespace com.velvotec.api.beautifier {
         /// starts a line.
         /// </summary>
         private static void shift2ndTokenOfLineForSQL(Token token) {
-            if (token.roleStmt.isInSP()) {
+            // The delimiter keeps the blanks applyGuiSpacesRules gave it (DEALLOCATE c1;).
+            if (token.roleStmt.isInSP() || token.roleToken.isDelimiter()) {
                 return;
             }
 

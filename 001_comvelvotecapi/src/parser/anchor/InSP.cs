@@ -31,8 +31,9 @@ namespace com.velvotec.api.parser.anchor
 				{
 					continue;
 				}
-				// An assignment "x := …" after a ";" is a statement too, as SET is.
-				if (token.isAlso(KG.SP_HEADER, KG.SP_STMT_STARTER)
+				// An assignment "x := …" after a ";" is a statement too, as SET is, and so is a
+				// declaration (SPSFlowControl gave it a tentative DECLARE).
+				if (token.isAlso(KG.SP_HEADER, KG.SP_STMT_STARTER) || token.key.getTempMatchedKeyword().eq(KN.DECLARE)
 					|| tokenlist.getNextNoComment(token).eq(":=") && tokenlist.getLastNoComment(token).eq(";"))
 				{
 					token.roleStmt.setStartSP();

@@ -19,7 +19,7 @@ namespace com.velvotec.api.parser.keyword
 	/// <summary>
 	/// Finds the start of DDL statements: the verb and the object kind as one keyword group
 	/// ("create table", "alter index", "create or replace view", "drop procedure"). Procedure and
-	/// function headers that open a body are left to SPHeader.
+	/// function headers that open a body, and packages, are left to SPHeader.
 	/// </summary>
 	public class DDLMaster
 	{
@@ -100,7 +100,6 @@ namespace com.velvotec.api.parser.keyword
 			rexList.add("create( +unique)?( +(clustered|nonclustered))? +index$", KN.CREATE_INDEX);
 			rexList.add("create( +or +replace)? +view$", KN.CREATE_ALTER_VIEW);
 			rexList.add("create( +or +replace)? +type$", KN.CREATE_TYPE);
-			rexList.add("create( +or +replace)? +package( +body)?$", KN.CREATE_PACKAGE);
 			rexList.add("create +(schema|sequence|synonym|database|role|user)$", KN.UNDEF);
 
 			rexList.add("alter +table$", KN.ALTER_TABLE);

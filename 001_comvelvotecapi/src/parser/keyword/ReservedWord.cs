@@ -114,6 +114,7 @@ namespace com.velvotec.api.parser.keyword
 			rexList.add("primary +key$", KN.UNDEF);
 			rexList.add("foreign +key$", KN.UNDEF);
 			rexList.add("nulls +(first|last)$", KN.UNDEF);
+			rexList.add("for +each +row$", KN.UNDEF);
 
 			// Inside brackets the clause words are no clause of the statement: OVER (ORDER BY …),
 			// WITHIN GROUP (ORDER BY …), the frame of a window.
@@ -126,10 +127,12 @@ namespace com.velvotec.api.parser.keyword
 			((List<string>)stringList.getStringList()).AddRange(new List<string>
 			{
 				// reserved words
+				"after",
 				"all",
 				"any",
 				"as",
 				"asc",
+				"before",
 				"between",
 				"by",
 				"cascade",
@@ -138,6 +141,7 @@ namespace com.velvotec.api.parser.keyword
 				"collate",
 				"constraint",
 				"cross",
+				"cursor",
 				"default",
 				"desc",
 				"distinct",
@@ -146,15 +150,18 @@ namespace com.velvotec.api.parser.keyword
 				"escape",
 				"exists",
 				"following",
+				"for",
 				"full",
 				"in",
 				"inner",
+				"inout",
 				"is",
 				"join",
 				"like",
 				"natural",
 				"not",
 				"on",
+				"out",
 				"outer",
 				"over",
 				"preceding",
@@ -308,6 +315,7 @@ namespace com.velvotec.api.parser.keyword
 
 				((List<string>)stringList.getStringList()).AddRange(new List<string>
 				{
+					"exception",
 					"level",
 					"nclob",
 					"nvarchar2",

@@ -100,6 +100,9 @@ namespace com.velvotec.api.parser.keyword
 			// The name ends the group (\S+), so TokenList.groupTokens marks it as a name.
 			rexList.add(@"(create|alter)( +or +(replace|alter))? +proc(edure)? +\S+", KN.PROCEDURE_HEADER);
 			rexList.add(@"(create|alter)( +or +(replace|alter))? +function +\S+", KN.FUNCTION_HEADER);
+			// A package holds procedures and functions: its IS or AS opens them as a procedure's
+			// opens its declarations, and its END closes them.
+			rexList.add(@"create( +or +replace)? +package( +body)? +\S+", KN.CREATE_PACKAGE);
 		}
 
 		public static void parse(params Skip[] skipValues)
@@ -166,6 +169,9 @@ namespace com.velvotec.api.parser.keyword
 				rexList.add(@"create( +or +replace)?( +editionable| +noneditionable)? +procedure +\S+", KN.PROCEDURE_HEADER);
 				rexList.add(@"create( +or +replace)?( +editionable| +noneditionable)? +function +\S+", KN.FUNCTION_HEADER);
 				rexList.add(@"create( +or +replace)? +trigger +\S+", KN.PROCEDURE_HEADER);
+				// A procedure or function of a package, or of the declarations of a block.
+				rexList.add(@"procedure +\S+", KN.PROCEDURE_HEADER);
+				rexList.add(@"function +\S+", KN.FUNCTION_HEADER);
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace com.velvotec.api.parser.keyword
 	/// The keywords of a procedure or function header. Structure.parse_SPH_SPS_Structure hands
 	/// every token to parse before SPSFlowControl: a header (KG.SP_HEADER) opens a block on the
 	/// shared stack, RETURNS, LANGUAGE and the header options align to it (KG.SP_HEADER_STRUCTURE),
-	/// and the AS or IS that starts the body closes it.
+	/// and the AS or IS that starts the body takes its place.
 	/// </summary>
 	public class SPHeaderStructure : Structure
 	{
@@ -65,14 +65,15 @@ namespace com.velvotec.api.parser.keyword
 
 		public virtual void parse(IList<Token> stack, Token token)
 		{
-			// A new header closes whatever the previous procedure left open.
+			// A new header closes whatever the previous procedure left open, down to the
+			// declarations it stands in (a procedure of a package).
 			if (token.isAlso(KG.SP_HEADER))
 			{
-				while (stack.Count > 1)
+				while (stack.Count > 1 && !isDeclarations(stack[stack.Count - 1]))
 				{
 					stack.RemoveAt(stack.Count - 1);
 				}
-				checkStartHeader(KN.PROCEDURE_HEADER, KN.FUNCTION_HEADER);
+				checkStartHeader(KN.PROCEDURE_HEADER, KN.FUNCTION_HEADER, KN.CREATE_PACKAGE);
 				return;
 			}
 
@@ -96,9 +97,14 @@ namespace com.velvotec.api.parser.keyword
 				return;
 			}
 
-			// A header without AS/IS (BEGIN right after the parameters) ends at the first
-			// statement of the body.
-			if (token.key.getTempMatchedKeyword().eq(KN.BEGIN) || token.isAlso(KG.SP_STMT_STARTER) || token.roleStmt.isStartSQL())
+			// A header without AS/IS ends at the first statement of the body, or at its ";" when
+			// it has no body. A BEGIN right after it is left to SPSFlowControl, which puts it in
+			// the header's place.
+			if (token.key.getTempMatchedKeyword().eq(KN.BEGIN))
+			{
+				return;
+			}
+			if (token.isAlso(KG.SP_STMT_STARTER) || token.roleStmt.isStartSQL() || token.eq(";"))
 			{
 				stack.RemoveAt(stack.Count - 1);
 				return;
@@ -128,11 +134,12 @@ namespace com.velvotec.api.parser.keyword
 				{
 					return;
 				}
-				// The body starts: the header block is closed, AS aligns to the header.
+				// The body starts: AS aligns to the header and takes its place on the stack, open
+				// for the declarations before the BEGIN.
 				token.key.addMatchedKeyword(KWG, temp.getKName(), ma);
 				token.key.setAlignToken(tLast);
 				token.key.setAlignIncrement(0);
-				stack.RemoveAt(stack.Count - 1);
+				stack[stack.Count - 1] = token;
 				return;
 			}
 

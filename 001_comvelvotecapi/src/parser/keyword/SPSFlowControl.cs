@@ -66,11 +66,6 @@ namespace com.velvotec.api.parser.keyword
 			}
 
 			MatchedKeyword temp = token.key.getTempMatchedKeyword();
-			if (temp.eq(KN.UNDEF) || temp.eq(KN.NONE))
-			{
-				return;
-			}
-
 			if (parseCase(stack, token, temp))
 			{
 				return;
@@ -122,14 +117,43 @@ namespace com.velvotec.api.parser.keyword
 		{
 			Token tLast = stack[stack.Count - 1];
 
+			if (parseDeclarations(stack, token, temp))
+			{
+				return;
+			}
 			if (temp.eq(KN.BEGIN))
 			{
+				// The BEGIN of a body takes the place of its header, or of the IS, AS or DECLARE
+				// before its declarations, and goes back to its level.
+				if (tLast.isAlso(KG.SP_HEADER) || isDeclarations(tLast))
+				{
+					stack.RemoveAt(stack.Count - 1);
+					checkStart(KN.BEGIN, KWG, null);
+					token.key.setAlignToken(tLast);
+					return;
+				}
 				checkStart(KN.BEGIN, KWG, null);
 				return;
 			}
 			if (temp.eq(KN.END))
 			{
-				parseEnd(stack, KN.BEGIN, KN.END, KN.END_BEGIN);
+				// An END with no BEGIN open closes the procedures of a package.
+				if (!parseEnd(stack, KN.BEGIN, KN.END, KN.END_BEGIN) && isDeclarations(tLast))
+				{
+					checkEnd(KN.END, KWG, KN.END_BEGIN);
+				}
+				parseLabel(token);
+				return;
+			}
+			// EXCEPTION on the level of its BEGIN; WHEN … THEN one level in, the handler one further.
+			if (temp.eq(KN.EXCEPTION) && tLast.isAlso(KWG, KN.BEGIN) && checkStart(KN.EXCEPTION, KWG, null))
+			{
+				token.key.setAlignToken(tLast);
+				return;
+			}
+			if (tLast.eq(KN.EXCEPTION) && (temp.eq(KN.WHEN) || temp.eq(KN.THEN)))
+			{
+				checkIn(temp.getKName(), KWG, temp.getKName(), temp.eq(KN.THEN) ? new MatchAction(0, 1, null, 1) : null, 1);
 				return;
 			}
 			if (temp.eq(KN.IF))
@@ -163,6 +187,47 @@ namespace com.velvotec.api.parser.keyword
 			if (temp.eq(KN.END_LOOP))
 			{
 				parseEnd(stack, KN.LOOP, KN.END_LOOP, KN.END_LOOP);
+			}
+		}
+
+		/// <summary>
+		/// A DECLARE outside any block, and every DECLARE of Oracle, opens the declarations of a
+		/// block; elsewhere (MySQL, DB2) it is a statement of its block. A declaration, or a
+		/// procedure or function of a package, starts one level in from the IS, AS or DECLARE it
+		/// stands in; the tentative DECLARE makes it a statement for InSP.
+		/// </summary>
+		private static bool parseDeclarations(IList<Token> stack, Token token, MatchedKeyword temp)
+		{
+			Token tLast = stack[stack.Count - 1];
+			if (token.isAlso(KWG, KN.DECLARE) && (stack.Count == 1 || tokenlist.getGui().ist(DB.ORACLE)))
+			{
+				stack.Add(token);
+				return true;
+			}
+			if (token == tLast && token.isAlso(KG.SP_HEADER) && isDeclarations(stack[stack.Count - 2]))
+			{
+				token.key.setAlignToken(stack[stack.Count - 2]);
+				token.key.setAlignIncrement(1);
+				return true;
+			}
+			Token tPrev = tokenlist.getLastNoComment(token);
+			if (isDeclarations(tLast) && (temp.eq(KN.UNDEF) || temp.eq(KN.NONE)) && !token.isKeyword() && (tPrev == tLast || tPrev.eq(";")))
+			{
+				token.key.addAlignedKeyword(KG.TEMP, KN.DECLARE, tLast, 1);
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// A name between END and its ";" is the label of the block (END f_tax;).
+		/// </summary>
+		private static void parseLabel(Token token)
+		{
+			Token tLabel = tokenlist.getNextNoComment(token);
+			if (tLabel != tokenlist.getZero().t0 && !tLabel.eq(";") && tokenlist.getNextNoComment(tLabel).eq(";"))
+			{
+				tLabel.key.addMatchedKeyword(KG.TEMP, KN.LABEL);
 			}
 		}
 

@@ -211,7 +211,11 @@ namespace com.velvotec.api.parser.keyword
 				rexList.add("end +if$", KG.TEMP, KN.END_IF);
 				rexList.add("end +loop$", KG.TEMP, KN.END_LOOP);
 				rexList.add("end +case$", KG.TEMP, KN.END);
+				rexList.add("end +while$", KG.TEMP, KN.END_LOOP);
 				rexList.add("loop$", KG.TEMP, KN.LOOP);
+				// WHILE … DO and FOR … DO: DO opens the body as LOOP does.
+				rexList.add("do$", KG.TEMP, KN.LOOP);
+				rexList.add("exception$", KG.TEMP, KN.EXCEPTION);
 				rexList.add("open$", KN.UNDEF);
 				rexList.add("close$", KN.UNDEF);
 				rexList.add("exit$", KN.UNDEF);
@@ -223,7 +227,6 @@ namespace com.velvotec.api.parser.keyword
 		{
 			protected internal DB2()
 			{
-				rexList.add("end +while$", KG.TEMP, KN.END_LOOP);
 				rexList.add("end +for$", KG.TEMP, KN.END_LOOP);
 				rexList.add("end +repeat$", KG.TEMP, KN.END_LOOP);
 				rexList.add("repeat$", KG.TEMP, KN.LOOP);

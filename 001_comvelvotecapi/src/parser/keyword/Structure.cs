@@ -260,6 +260,15 @@ namespace com.velvotec.api.parser.keyword
 			return false;
 		}
 		
+		/// <summary>
+		/// A block on the stack whose declarations are open: the IS or AS after a header, or a
+		/// DECLARE that opens a block. The BEGIN of its body closes it.
+		/// </summary>
+		protected internal static bool isDeclarations(Token t)
+		{
+			return t.isAlso(KG.SP_HEADER_STRUCTURE, KN.IS) || t.isAlso(KG.SP_HEADER_STRUCTURE, KN.AS) || t.isAlso(KG.SP_STMT_STARTER, KN.DECLARE);
+		}
+
 		public static IList<Token> getStructStack()
 		{
 			return structStack;
