@@ -231,16 +231,244 @@ WHERE
     (a = 1)
     AND (b = 2)
     AND (a, b) IN ( (1, 2));"),
+            ["TsqlCursorAndOneStatementBodies"] = (@"create procedure dbo.p_walk @max int
+as
+begin
+  declare @a int;
+  declare c1 cursor for select id from dbo.t where x = 1;
+  open c1;
+  fetch next from c1 into @a;
+  while @@fetch_status = 0
+    fetch next from c1 into @a;
+  close c1;
+  deallocate c1;
+  if @a > @max
+    print 'big';
+  else
+    print 'small';
+end
+GO",
+@"CREATE PROCEDURE dbo.p_walk
+    @max INT
+AS
+BEGIN
+    DECLARE @a INT;
+    DECLARE c1 CURSOR FOR
+    SELECT
+        id
+    FROM
+        dbo.t
+    WHERE
+        x = 1;
+    OPEN c1;
+    FETCH NEXT
+    FROM
+        c1
+    INTO
+        @a;
+    WHILE @@fetch_status = 0
+        FETCH NEXT
+        FROM
+            c1
+        INTO
+            @a;
+    CLOSE c1;
+    DEALLOCATE c1;
+    IF @a > @max
+        PRINT 'big';
+    ELSE
+        PRINT 'small';
+END
+GO"),
+            ["TsqlElseIfChainAndIfExistsBody"] = (@"if @a = 1
+  print 1;
+else if @a = 2
+  print 2;
+else
+  print 3;
+if exists (select 1 from t)
+  insert into t (a) select 1;
+print 4;",
+@"IF @a = 1
+    PRINT 1;
+ELSE
+IF @a = 2
+    PRINT 2;
+ELSE
+    PRINT 3;
+IF EXISTS (
+        SELECT
+            1
+        FROM
+            t
+    )
+    INSERT INTO t (a)
+    SELECT
+        1;
+PRINT 4;"),
+        };
+
+        // Procedure code of the other dialects, with the options each case names.
+        private static readonly Dictionary<string, (string[] Options, string Sql, string Layout)> DialectCases = new()
+        {
+            ["OracleFunction"] = (new[] { "DATABASE", "ORACLE" }, @"create or replace function f_tax (p_amount in number) return number is
+  v_rate number := 0.2;
+  v_min number := 10;
+begin
+  if p_amount > 100 then
+    return p_amount * v_rate;
+  elsif p_amount > 50 then
+    return v_min;
+  end if;
+  return 0;
+exception
+  when others then
+    return null;
+end f_tax;
+/",
+@"CREATE OR REPLACE FUNCTION f_tax (p_amount IN NUMBER)
+RETURN NUMBER
+IS
+    v_rate NUMBER := 0.2;
+    v_min NUMBER := 10;
+BEGIN
+    IF p_amount > 100 THEN
+        RETURN p_amount * v_rate;
+    ELSIF p_amount > 50 THEN
+        RETURN v_min;
+    END IF;
+    RETURN 0;
+EXCEPTION
+    WHEN others THEN
+        RETURN NULL;
+END f_tax;
+/"),
+            ["OracleDeclarationsAligned"] = (new[] { "DATABASE", "ORACLE", "ALI_DECLARATION", "true" }, @"create or replace procedure p_calc (p_a in number, p_longer_name out varchar2) as
+  a number;
+  bbbbbb varchar2(10);
+  e_none exception;
+begin
+  a := 1;
+end;
+/",
+@"CREATE OR REPLACE PROCEDURE p_calc (
+        p_a IN NUMBER,
+        p_longer_name OUT VARCHAR2
+    )
+AS
+    a      NUMBER;
+    bbbbbb VARCHAR2 (10);
+    e_none EXCEPTION;
+BEGIN
+    a := 1;
+END;
+/"),
+            ["OracleTriggerAndPackageBody"] = (new[] { "DATABASE", "ORACLE" }, @"create or replace trigger trg_emp before insert on emp for each row
+begin
+  :new.created := sysdate;
+end;
+/
+create or replace package body pkg_emp is
+  procedure p_hire (p_id in number) is
+  begin
+    insert into emp (id) values (p_id);
+  end p_hire;
+end pkg_emp;
+/",
+@"CREATE OR REPLACE TRIGGER trg_emp
+    BEFORE INSERT ON emp FOR EACH ROW
+BEGIN
+    :new.created := SYSDATE;
+END;
+/
+CREATE OR REPLACE PACKAGE BODY pkg_emp
+IS
+    PROCEDURE p_hire (p_id IN NUMBER)
+    IS
+    BEGIN
+        INSERT INTO emp (id)
+        VALUES (p_id);
+    END p_hire;
+END pkg_emp;
+/"),
+            ["MySqlBeginAfterParameters"] = (new[] { "DATABASE", "MYSQL" }, @"create procedure p_cnt(in p_dept int, out p_total int)
+begin
+  declare v_n int default 0;
+  if v_n > 10 then
+    set p_total = v_n;
+  elseif v_n > 0 then
+    set p_total = 1;
+  end if;
+end",
+@"CREATE PROCEDURE p_cnt (
+        IN p_dept INT,
+        OUT p_total INT
+    )
+BEGIN
+    DECLARE v_n INT DEFAULT 0;
+    IF v_n > 10 THEN
+        SET p_total = v_n;
+    ELSEIF v_n > 0 THEN
+        SET p_total = 1;
+    END IF;
+END"),
+            ["OracleKeywordCaseOfOutAndFor"] = (new[] { "DATABASE", "ORACLE" }, @"create or replace procedure p_bonus (p_id in number, p_total out number) is
+begin
+  for r in (select amt from t where id = p_id) loop
+    p_total := p_total + r.amt;
+  end loop;
+end;
+/",
+@"CREATE OR REPLACE PROCEDURE p_bonus (
+        p_id IN NUMBER,
+        p_total OUT NUMBER
+    )
+IS
+BEGIN
+    FOR r IN (
+        SELECT
+            amt
+        FROM
+            t
+        WHERE
+            id = p_id
+    ) LOOP
+        p_total := p_total + r.amt;
+    END LOOP;
+END;
+/"),
+            ["Db2WhileDo"] = (new[] { "DATABASE", "DB2" }, @"create procedure p_loop (in n int)
+begin
+  declare i int default 0;
+  while i < n do
+    set i = i + 1;
+  end while;
+end",
+@"CREATE PROCEDURE p_loop (IN n INT)
+BEGIN
+    DECLARE i INT DEFAULT 0;
+    WHILE i < n DO
+        SET i = i + 1;
+    END WHILE;
+END"),
         };
 
         public static TheoryData<string> CaseNames => new(Cases.Keys);
 
-        private static string Format(string sql, string key = null, string value = null)
+        public static TheoryData<string> DialectCaseNames => new(DialectCases.Keys);
+
+        // The options come as pairs of name and value.
+        private static string Format(string sql, params string[] options)
         {
             OptionsApi op = new OptionsApi();
-            if (key != null)
+            if (options.Length > 0)
             {
-                Assert.Equal("", op.json2Table(new JObject { [key] = value }.ToString()));
+                JObject profile = new JObject();
+                for (int i = 0; i < options.Length; i += 2)
+                {
+                    profile[options[i]] = options[i + 1];
+                }
+                Assert.Equal("", op.json2Table(profile.ToString()));
             }
             SQLFormatter f = new SQLFormatter(op);
             f.formatSQL(sql);
@@ -258,6 +486,19 @@ WHERE
         public void StatementIsLaidOut(string name)
         {
             Assert.Equal(Cases[name].Layout, Format(Cases[name].Sql));
+        }
+
+        [Theory]
+        [MemberData(nameof(DialectCaseNames))]
+        public void ProcedureOfTheDialectIsLaidOut(string name)
+        {
+            Assert.Equal(DialectCases[name].Layout, Format(DialectCases[name].Sql, DialectCases[name].Options));
+        }
+
+        [Fact]
+        public void InformixKeepsEndWhileOnOneLine()
+        {
+            Assert.EndsWith("    END WHILE;\nEND", Format(DialectCases["Db2WhileDo"].Sql, "DATABASE", "INFORMIX"));
         }
 
         [Fact]
