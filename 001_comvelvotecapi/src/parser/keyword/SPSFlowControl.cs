@@ -12,8 +12,9 @@ namespace com.velvotec.api.parser.keyword
 	/// of SPStatement become real ones here: BEGIN and CASE open a block, END closes the innermost
 	/// one (END_BEGIN or END_CASE) and aligns to its start, WHEN/THEN/ELSE inside a CASE align to
 	/// the CASE, ELSE outside a CASE aligns to its IF. The base rules are those of the dialects
-	/// with END IF / END LOOP (IF and LOOP open a block too); SQL Server has neither, so there IF
-	/// opens no block and ELSE finds its IF on the same BEGIN level.
+	/// with END IF / END LOOP (IF and LOOP open a block too), declaration sections before BEGIN and
+	/// EXCEPTION handlers; SQL Server has none of these, so there IF opens no block and ELSE finds
+	/// its IF on the same BEGIN level.
 	/// </summary>
 	public class SPSFlowControl : Structure
 	{
