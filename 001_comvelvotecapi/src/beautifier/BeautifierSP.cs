@@ -300,8 +300,9 @@ namespace com.velvotec.api.beautifier
 				token.lbr.setNbrOfLinebreaks(1, token.getNextNonEmpty().key.getTempMatchedKeyword().eq(KN.LABEL) ? 0 : 1);
 				token.ind.alignAndLock(token.key.getAlignToken(), 0);
 				// With BEGIN/END indenting on, END undoes the extra level after it so the code
-				// that follows goes back to the outer column.
-				token.ind.setIndentLevelsAfterT(gui.ist(Option.IND_BEGIN_END) ? -1 : 0);
+				// that follows goes back to the outer column; it keeps the levels of the IF bodies
+				// it ends (SQLServer.indentBody).
+				token.ind.setIndentLevelsAfterT(token.ind.getIndentLevelsAfterT() + (gui.ist(Option.IND_BEGIN_END) ? -1 : 0));
 				return true;
 			}
 			return false;
@@ -800,25 +801,50 @@ namespace com.velvotec.api.beautifier
 			/// IF, ELSE and WHILE govern the statement or BEGIN block after their condition. Before a
 			/// BEGIN, and an ELSE before the IF of an ELSE IF, they add no indent level after
 			/// themselves; one statement without BEGIN is one level in, and the token that ends it
-			/// takes the level back for the statement after it, once for each IF or WHILE it ends.
+			/// takes the level back for the statement after it, once for each IF, ELSE or WHILE it ends.
 			/// </summary>
 			private static void indentBody(Token token)
 			{
 				Token tBody = getBody(token);
-				if (tBody.isAlso(KG.SP_STMT_STARTER, KN.BEGIN) || token.isAlso(KN.ELSE_IF) && tBody.isAlso(KG.SP_STMT_STARTER, KN.IF))
+				if (addsNoLevel(token, tBody))
 				{
 					token.ind.setIndentLevelsAfterT(0);
 					return;
 				}
 				token.ind.setIndentLevelsAfterT(1);
 				int levels = 1;
-				while (tBody.isAlso(KG.SP_STMT_STARTER, KN.IF) || tBody.isAlso(KG.SP_STMT_STARTER, KN.WHILE))
-				{
-					tBody = getBody(tBody);
-					levels++;
-				}
-				Token tEnd = getEndOfStatement(tBody);
+				Token tEnd = getEndOfBody(tBody, ref levels);
 				tEnd.ind.setIndentLevelsAfterT(System.Math.Min(tEnd.ind.getIndentLevelsAfterT(), -levels));
+			}
+
+			private static bool addsNoLevel(Token token, Token tBody)
+			{
+				return tBody.isAlso(KG.SP_STMT_STARTER, KN.BEGIN) || token.isAlso(KN.ELSE_IF) && tBody.isAlso(KG.SP_STMT_STARTER, KN.IF);
+			}
+
+			/// <summary>
+			/// A body that is an IF or WHILE ends with its own body, and an IF with the body of the
+			/// ELSE after it: in T-SQL an ELSE belongs to the nearest IF. levels counts the IF, ELSE
+			/// and WHILE whose bodies end at the token returned and that add a level.
+			/// </summary>
+			private static Token getEndOfBody(Token tBody, ref int levels)
+			{
+				if (!tBody.isAlso(KG.SP_STMT_STARTER, KN.IF) && !tBody.isAlso(KG.SP_STMT_STARTER, KN.WHILE))
+				{
+					return getEndOfStatement(tBody);
+				}
+				Token tInner = getBody(tBody);
+				int inner = levels + (addsNoLevel(tBody, tInner) ? 0 : 1);
+				Token tEnd = getEndOfBody(tInner, ref inner);
+				Token tElse = tokenlist.getNextNoComment(tEnd);
+				if (tBody.isAlso(KN.IF) && tElse.isAlso(KG.SP_STMT_STARTER, KN.ELSE_IF))
+				{
+					tInner = getBody(tElse);
+					inner = levels + (addsNoLevel(tElse, tInner) ? 0 : 1);
+					tEnd = getEndOfBody(tInner, ref inner);
+				}
+				levels = inner;
+				return tEnd;
 			}
 
 			/// <summary>
@@ -836,14 +862,20 @@ namespace com.velvotec.api.beautifier
 
 			/// <summary>
 			/// A statement ends at its ";", or before the next statement on its bracket level; an SQL
-			/// runs on through the SQL that follows it (INSERT … SELECT).
+			/// runs on through the SQL that follows it (INSERT … SELECT). A group of words (ROLLBACK
+			/// TRAN) ends at its first token, whose levels the others take over; a BEGIN block at
+			/// its END.
 			/// </summary>
 			private static Token getEndOfStatement(Token tStart)
 			{
 				Token token = tStart;
+				while (tStart.isAlso(KG.SP_STMT_STARTER, KN.BEGIN) && !token.isLastToken() && !(token.isAlso(KN.END_BEGIN) && token.key.getAlignToken() == tStart))
+				{
+					token = token.getNextNonEmpty();
+				}
 				while (!token.isLastToken() && !token.eq(";"))
 				{
-					Token tNext = tokenlist.getNextNoComment(token);
+					Token tNext = tokenlist.getNextNoCommentNoGroup(token);
 					if (tNext.getBracketLevel() <= tStart.getBracketLevel() && (tNext.roleToken.isDelimiter() && tNext.notEq(";")
 						|| tNext.roleStmt.isStartSP() || tNext.roleStmt.isStartDDL() || tNext.roleStmt.isStartSQL() && !tStart.roleStmt.isStartSQL()))
 					{

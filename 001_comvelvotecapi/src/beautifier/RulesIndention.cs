@@ -156,7 +156,7 @@ namespace com.velvotec.api.beautifier
                         }
                         else
                         {
-                            token.ind.alignAndLock(brend.getStartToken(), 0);
+                            token.ind.alignAndLock(brend.getStartToken(), tokenLast.ind.getIndentLevelsAfterT());
                         }
                     }
                     else

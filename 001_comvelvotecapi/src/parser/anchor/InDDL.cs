@@ -45,7 +45,7 @@ namespace com.velvotec.api.parser.anchor
 
 		/// <summary>
 		/// A DDL ends at its ";" (included), or before a delimiter such as GO, before the next DDL,
-		/// before a word that starts another statement, and before an SQL master keyword at its
+		/// before a word that starts another statement or an ELSE, and before an SQL master keyword at its
 		/// level that is not its query (the query follows AS, as in CREATE VIEW … AS SELECT).
 		/// </summary>
 		public static void parseEndDDL(params Skip[] skipValues)
@@ -102,6 +102,7 @@ namespace com.velvotec.api.parser.anchor
 		{
 			int level = tStart.getBracketLevel();
 			bool query = false;
+			int cases = 0;
 			Token tLastCode = tStart;
 			Token token = tStart.getNextNonEmpty();
 
@@ -123,7 +124,9 @@ namespace com.velvotec.api.parser.anchor
 				if (token.getBracketLevel() <= level && token.roleToken.isInFormatZone())
 				{
 					Token tLast = tokenlist.getLastNoComment(token);
-					if (token.eqLc(nextStatement) && !(token.eqLc("if") && token.getNextNonEmpty().eqLc("exists", "not")))
+					cases += token.eqLc("case") ? 1 : token.eqLc("end") && cases > 0 ? -1 : 0;
+					// An ELSE outside a CASE is that of the IF whose body the DDL is.
+					if (token.eqLc(nextStatement) && !(token.eqLc("if") && token.getNextNonEmpty().eqLc("exists", "not")) || token.eqLc("else") && cases == 0)
 					{
 						return tLastCode;
 					}

@@ -163,6 +163,7 @@ namespace com.velvotec.api.parser.keyword
 				"on",
 				"out",
 				"outer",
+				"output",
 				"over",
 				"preceding",
 				"references",
