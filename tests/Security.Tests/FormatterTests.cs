@@ -306,6 +306,95 @@ IF EXISTS (
     SELECT
         1;
 PRINT 4;"),
+            ["TsqlOneStatementBodiesWithoutSemicolons"] = (@"create procedure dbo.p_tran @id int, @total int output
+as
+begin
+  begin try
+    begin tran
+    update dbo.t set a = 1 where id = @id
+    if @@error <> 0 rollback tran else commit tran
+    if @id is null set @id = (select max(id) from dbo.t)
+    if @id > 0 return (select count(*) from dbo.t)
+    if @id > 1 drop table #x else truncate table #y
+    if @id > 2
+      if @id > 3 print 'x'
+      else print 'y'
+    print 'after'
+  end try
+  begin catch
+    if @@trancount > 0 rollback tran
+    select error_message() as msg
+  end catch
+end
+go",
+@"CREATE PROCEDURE dbo.p_tran
+    @id INT,
+    @total INT OUTPUT
+AS
+BEGIN
+    BEGIN TRY
+        BEGIN TRAN
+        UPDATE
+            dbo.t
+        SET
+            a = 1
+        WHERE
+            id = @id
+        IF @@error <> 0
+            ROLLBACK TRAN
+        ELSE
+            COMMIT TRAN
+        IF @id IS NULL
+            SET @id = (
+                SELECT
+                    MAX (id)
+                FROM
+                    dbo.t
+            )
+        IF @id > 0
+            RETURN (
+                SELECT
+                    COUNT ( *)
+                FROM
+                    dbo.t
+            )
+        IF @id > 1
+            DROP TABLE #x
+        ELSE
+            TRUNCATE TABLE #y
+        IF @id > 2
+            IF @id > 3
+                PRINT 'x'
+            ELSE
+                PRINT 'y'
+        PRINT 'after'
+    END TRY
+    BEGIN CATCH
+        IF @@trancount > 0
+            ROLLBACK TRAN
+        SELECT
+            error_message () AS msg
+    END CATCH
+END
+go"),
+            ["TsqlNestedIfWithBeginBodies"] = (@"if @a > 1
+  if @b > 1 begin print 1 end
+  else begin print 2 end
+print 3",
+@"IF @a > 1
+    IF @b > 1
+    BEGIN
+        PRINT 1
+    END
+    ELSE
+    BEGIN
+        PRINT 2
+    END
+PRINT 3"),
+            ["ElseOfACaseStaysInTheDdl"] = (@"alter table t1 add c2 as case when id > 1 then 1 else 0 end, c3 int",
+@"ALTER TABLE t1
+    ADD c2 AS CASE WHEN id > 1 THEN 1 ELSE 0 END,
+    c3 INT"),
         };
 
         // Procedure code of the other dialects, with the options each case names.
