@@ -812,8 +812,8 @@ namespace com.velvotec.api.beautifier
 					return;
 				}
 				token.ind.setIndentLevelsAfterT(1);
-				int levels = 1;
-				Token tEnd = getEndOfBody(tBody, ref levels);
+				int levels = 0;
+				Token tEnd = getEndOfBody(token, ref levels);
 				tEnd.ind.setIndentLevelsAfterT(System.Math.Min(tEnd.ind.getIndentLevelsAfterT(), -levels));
 			}
 
@@ -823,27 +823,27 @@ namespace com.velvotec.api.beautifier
 			}
 
 			/// <summary>
-			/// A body that is an IF or WHILE ends with its own body, and an IF with the body of the
-			/// ELSE after it: in T-SQL an ELSE belongs to the nearest IF. levels counts the IF, ELSE
-			/// and WHILE whose bodies end at the token returned and that add a level.
+			/// The end of the body of an IF, ELSE or WHILE. A body that is an IF or WHILE ends with
+			/// its own body, and an IF with the body of the ELSE after it: in T-SQL an ELSE belongs
+			/// to the nearest IF. levels counts the IF, ELSE and WHILE whose bodies end at the token
+			/// returned and that add a level.
 			/// </summary>
-			private static Token getEndOfBody(Token tBody, ref int levels)
+			private static Token getEndOfBody(Token token, ref int levels)
 			{
+				Token tBody = getBody(token);
+				levels += addsNoLevel(token, tBody) ? 0 : 1;
 				if (!tBody.isAlso(KG.SP_STMT_STARTER, KN.IF) && !tBody.isAlso(KG.SP_STMT_STARTER, KN.WHILE))
 				{
 					return getEndOfStatement(tBody);
 				}
-				Token tInner = getBody(tBody);
-				int inner = levels + (addsNoLevel(tBody, tInner) ? 0 : 1);
-				Token tEnd = getEndOfBody(tInner, ref inner);
+				int outer = levels;
+				Token tEnd = getEndOfBody(tBody, ref levels);
 				Token tElse = tokenlist.getNextNoComment(tEnd);
 				if (tBody.isAlso(KN.IF) && tElse.isAlso(KG.SP_STMT_STARTER, KN.ELSE_IF))
 				{
-					tInner = getBody(tElse);
-					inner = levels + (addsNoLevel(tElse, tInner) ? 0 : 1);
-					tEnd = getEndOfBody(tInner, ref inner);
+					levels = outer;
+					tEnd = getEndOfBody(tElse, ref levels);
 				}
-				levels = inner;
 				return tEnd;
 			}
 
