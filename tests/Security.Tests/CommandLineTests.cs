@@ -62,6 +62,8 @@ namespace Security.Tests
             Run("-i", "a.sql", "-o", "b.sql", "-p", "none.json", "-log");
             Assert.StartsWith("SELECT", File.ReadAllText(FilePath("b.sql")));
             Assert.Contains("Defaults will be used", File.ReadAllText(FilePath("none.json.log")));
+            Run("-i", "a.sql", "-o", "c.sql");
+            Assert.Equal(File.ReadAllText(FilePath("b.sql")), File.ReadAllText(FilePath("c.sql")));
         }
 
         [Fact]
@@ -117,14 +119,12 @@ namespace Security.Tests
         [Theory]
         [InlineData("Missing Input Filename", "-o", "b.sql", "-p", "p.json")]
         [InlineData("Missing Output Filename", "-i", "a.sql", "-p", "p.json")]
-        [InlineData("Missing Profile Filename", "-i", "a.sql", "-o", "b.sql")]
         [InlineData("Read input file *** failed ***", "-i", "gone.sql", "-o", "b.sql", "-p", "p.json")]
         public void FailedRunWritesTheLog(string expected, params string[] args)
         {
             File.WriteAllText(FilePath("a.sql"), Sql);
             Run(args);
-            string log = Array.IndexOf(args, "-p") >= 0 ? "p.json.log" : ".log";
-            Assert.Contains(expected, File.ReadAllText(FilePath(log)));
+            Assert.Contains(expected, File.ReadAllText(FilePath("p.json.log")));
             Assert.False(File.Exists(FilePath("b.sql")));
         }
     }

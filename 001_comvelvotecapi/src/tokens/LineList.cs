@@ -69,9 +69,8 @@ namespace com.velvotec.api.tokens
 
         public virtual bool isEmpty()
         {
-            // The list counts as empty only while no line beyond the placeholder at index 0 has
-            // been reached.
-            return loopLineIndex < 1;
+            // The list counts as empty while it holds no line beyond the placeholder at index 0.
+            return maxNbrOfLines < 1;
         }
 
         /// <summary>

@@ -182,9 +182,7 @@ namespace com.velvotec.api.tokens
             {
                 return "null";
             }
-            // Throws on a null root statement even though the keyword is set, so call it only
-            // after setRootSql.
-            return "SQL ix:" + getIndex() + " : Keyword : " + masterKeywordToken.getText() + " :RootSQL Token ix: " + rootSql.getMasterKeyword().getIndex() + " : " + rootSql.getMasterKeyword().getText() + " : Keyword :";
+            return "SQL ix:" + getIndex() + " : Keyword : " + masterKeywordToken.getText() + " :RootSQL Token ix: " + getRootSQL().getMasterKeyword().getIndex() + " : " + getRootSQL().getMasterKeyword().getText() + " : Keyword :";
         }
 
         public virtual int getStructureLengthLong()

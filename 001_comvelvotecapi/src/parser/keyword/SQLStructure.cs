@@ -210,9 +210,9 @@ namespace com.velvotec.api.parser.keyword
 		return false;
 	  }
 
-	  // A token that already carries a keyword group is not matched again, so the first rule that
-	  // matched it stays in place.
-	  if (token.isAlso(default(KG)))
+	  // A token that already carries the structure keyword group is not matched again, so the first
+	  // rule that matched it stays in place.
+	  if (token.isAlso(KG.SQL_STRUCTURE))
 	  {
 		return false;
 	  }
@@ -496,7 +496,7 @@ namespace com.velvotec.api.parser.keyword
 
 		if (t.eqLc("values") && t.roleStmt.isInSQLMasterKeywordSameLvl(KN.INSERT_FIRST,KN.INSERT_ALL))
 		{
-		  t.key.addMatchedKeyword(KG.SQL_STRUCTURE,KN.INSERT_WHEN,1,null,null,null,Action.NEXT_BR_IN_SAME_STMT_HAS_TOKEN_LIST);
+		  t.key.addMatchedKeyword(KG.SQL_STRUCTURE,KN.INSERT_VALUES,1,null,null,null,Action.NEXT_BR_IN_SAME_STMT_HAS_TOKEN_LIST);
 		  return true;
 		}
 		return false;

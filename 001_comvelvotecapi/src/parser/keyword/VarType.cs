@@ -459,7 +459,7 @@ namespace com.velvotec.api.parser.keyword
 			{
 				((List<string>)VarType.stringList.getStringList()).AddRange(new List<string>
 				{
-					"BIGNIT",
+					"BIGINT",
 					"BINARY",
 					"BIT",
 					"BIT",
@@ -473,19 +473,19 @@ namespace com.velvotec.api.parser.keyword
 					"FLOAT",
 					"INT", "INTEGER",
 					"INTERVAL",
-					"INYINT",
+					"TINYINT",
 					"LONGVARBINARY",
 					"LONGVARCHAR",
 					"NUMERIC",
-					"OTHER ",
+					"OTHER",
 					"SMALLINT",
-					"TIME)",
+					"TIME",
 					"TIMES",
 					"TIMESTAMP",
 					"TIMESTAMPS",
 					"UUID",
 					"VARBINARY",
-					"VARCHCHAR",
+					"VARCHAR",
 					"VARYING",
 					"ZONE"
 				});

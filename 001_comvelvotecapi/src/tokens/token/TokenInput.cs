@@ -39,9 +39,7 @@ namespace com.velvotec.api.tokens.token
 
         public virtual void addNbrOfLinebreaksInputSQL(int i)
         {
-            // Adds one per call whatever value of i is given; i appears only in the trace, so a
-            // run of n breaks needs n calls.
-            nbrOfLinebreaks++;
+            nbrOfLinebreaks = nbrOfLinebreaks + i;
             if (TokenDebug.isDebug())
             {
                 token.dbg.addStack("+" + i + "=" + nbrOfLinebreaks);

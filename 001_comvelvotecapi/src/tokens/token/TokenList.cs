@@ -195,9 +195,7 @@ namespace com.velvotec.api.tokens.token
                 }
                 i++;
             }
-            // Writes into the token at loopIndex, not into the token passed in. The two are the
-            // same only when the caller's token is the current loop token.
-            tokenArrayList[loopIndex].setText(tokenNew);
+            token.setText(tokenNew);
         }
 
         private void concatTokensWithoutBlanks(Token token, int nbrOfTokens)
@@ -216,8 +214,7 @@ namespace com.velvotec.api.tokens.token
                 }
                 i++;
             }
-            // Same as above: the result is stored on the loopIndex token.
-            tokenArrayList[loopIndex].setText(tokenNew);
+            token.setText(tokenNew);
         }
 
         /// <summary>
@@ -303,15 +300,12 @@ namespace com.velvotec.api.tokens.token
                 {
                     // Example: s="ab", match "abcd", next token "cdef" gives diff 2. Then incr 2
                     // appends "cd" and leaves "ef" in the next token.
-                    int diff = s.Length + tokeni.getText().Length - matchstr.Length;
+                    int diff = s.Length + gap.Length + tokeni.getText().Length - matchstr.Length;
                     if (diff > 0)
                     {
                         // String is too big: too many chars
                         // Take out of tokeni the right amount of chars to make it fit
-                        int incr = matchstr.Length - s.Length;
-                        // In one-blank mode the gap is added to s, but incr does not count it. So
-                        // s may end up one character longer than the match, which also ends the
-                        // loop.
+                        int incr = matchstr.Length - s.Length - gap.Length;
                         s = s + gap + tokeni.getText().Substring(0, incr);
                         tokeni.setText(tokeni.getText().Substring(incr));
                     }
@@ -831,7 +825,7 @@ namespace com.velvotec.api.tokens.token
 
         /// <summary>
         /// Concatenates the text of up to nbrOfTokens adjacent non-empty tokens, stopping at the
-        /// first gap. The first text comes from the loopIndex token, not from the parameter.
+        /// first gap, starting with the token itself.
         /// </summary>
         protected internal virtual string getNextAdjacent(Token token, int nbrOfTokens)
         {
@@ -839,7 +833,7 @@ namespace com.velvotec.api.tokens.token
             {
                 return "";
             }
-            string tokenNew = tokenArrayList[loopIndex].getText();
+            string tokenNew = token.getText();
             // to be safe:
             i = token.getIndex() + 1;
             int counter = 1;
@@ -1025,15 +1019,15 @@ namespace com.velvotec.api.tokens.token
         }
 
         /// <summary>
-        /// The loop starts at the token's own index, so a non-empty start token appears twice in
-        /// the list. It stops after the first ")" with no nesting, or at the end.
+        /// The token comes first, then the tokens after it. It stops after the first ")" with no
+        /// nesting, or at the end.
         /// </summary>
         public virtual IList<Token> getTokensinBrackets(Token token)
         {
             // Sublist of all tokens - 1st being this token
             IList<Token> sublist = new List<Token>();
             sublist.Add(token);
-            for (i = token.getIndex(); i <= maxNbrOfTokens; i++)
+            for (i = token.getIndex() + 1; i <= maxNbrOfTokens; i++)
             {
                 Token ti = tokenArrayList[i];
                 if (ti.isNotEmpty())

@@ -438,6 +438,7 @@ namespace com.velvotec.api.tokens.token{
         		token.dbg.addStack(true);
         	}
             inBlock = Status.START;
+            setInNonFormatZone();
 		}
 
         public virtual void setStartDoubleQuotes() {

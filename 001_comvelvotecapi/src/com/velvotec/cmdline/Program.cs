@@ -139,10 +139,10 @@ namespace com.velvotec.cmdline
                 log.Append(NL).Append("Output FileName: ").Append(oFileName);
             }
 
+            // The profile is optional: without one, formatIt uses the built-in defaults.
             if (pFileName.Equals(""))
             {
                 log.Append(NL).Append(" --> Missing Profile Filename ");
-                rc = 12;
             }
             else
             {
