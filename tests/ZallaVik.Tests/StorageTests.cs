@@ -109,6 +109,12 @@ namespace ZallaVik.Tests
         [Fact]
         public void Migration_MovesOldProfilesAndNames_OnceOnly()
         {
+            // A first start with no old profiles has nothing to tell.
+            MigrationService.PendingMigrationMessage = null;
+            MigrationService.MigrateIfNeeded(IdToName, NameToId, Types);
+            Assert.Null(MigrationService.PendingMigrationMessage);
+            File.Delete(SharedProfileStorage.GetSharedSettingsPath());
+
             Write(Local("VelvoTec", "Settings", "profile1_settings.json"), "{\"CASE_KEYWORD\": \"LOWER\", \"LB_PAGEWIDTH\": 80, \"RELEASE_GUI\": \"9\"}");
             Write(Local("VelvoTec", "profile_names.json"), "{\"1\": \"Old one\", \"2\": \"Profile 2\"}");
             SharedProfileStorage.SetUseTeamProfile("SSMS18", false);

@@ -102,12 +102,9 @@ namespace VelvoTec
 		//--------------------------------------------- functions
 		private void ReplaceSelectedTextFromEditor(IWpfTextViewHost viewHost, string text)
 		{
-			ITextSelection sel = viewHost.TextView.Selection;
-			SnapshotPoint start = sel.Start.Position;
-			SnapshotPoint end = sel.End.Position;
-			var span = new SnapshotSpan(start, end);
 			// Replaces only the primary selection span, matching GetSelectedTextFromEditor, which
-			// reads SelectedSpans[0].
+			// reads SelectedSpans[0]; the other lines of a box selection stay as they are.
+			var span = viewHost.TextView.Selection.SelectedSpans[0];
 			span.Snapshot.TextBuffer.Replace(span, text);
 		}
 		private void ReplaceAllTextFromEditor(IWpfTextViewHost viewHost, string text)

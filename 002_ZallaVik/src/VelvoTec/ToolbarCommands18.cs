@@ -130,8 +130,10 @@ namespace VelvoTec
                 var formatter = new FormatSQLFromViewHost(viewHost, (VelvoTecCommandPackage)_package);
                 formatter.formatProfile(profile);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Error formatting SQL: " + ex.Message, "VelvoTec Error",
+                    MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -243,8 +245,10 @@ namespace VelvoTec
                 ToolbarState.NotifyProfileChanged(profileNum, useTeam);
                 UpdateCheckedStates();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Error switching profile: " + ex.Message, "VelvoTec Error",
+                    MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

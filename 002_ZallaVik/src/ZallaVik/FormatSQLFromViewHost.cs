@@ -113,12 +113,9 @@ namespace ZallaVik
 
         void ReplaceSelectedTextFromEditor(IWpfTextViewHost viewHost, string text)
         {
-            // Replaces the span from selection start to end, so with a box selection the text
-            // between lines is replaced as one block.
-            var selections = viewHost.TextView.Selection;
-            var selectionStart = selections.Start.Position;
-            var selectionEnd = selections.End.Position;
-            var editorSelection = new SnapshotSpan(selectionStart, selectionEnd);
+            // Replaces the first selected span, the one GetSelectedTextFromEditor reads, so with a
+            // box selection the other lines stay as they are.
+            var editorSelection = viewHost.TextView.Selection.SelectedSpans[0];
             editorSelection.Snapshot.TextBuffer.Replace(editorSelection, text);
         }
 

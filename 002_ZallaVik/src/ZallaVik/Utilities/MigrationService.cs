@@ -108,7 +108,12 @@ namespace ZallaVik.Utilities
             // Set migration flag
             SetMigrationFlag();
 
-            // Store message for deferred display
+            // Store message for deferred display; with no old profiles backed up there is nothing
+            // to tell, and the message stays null
+            if (!SharedProfilesExist(backupDir))
+            {
+                return;
+            }
             if (!sharedProfilesExist)
             {
                 PendingMigrationMessage = $"Your profiles have been migrated to:\n\n{sharedBasePath}\n\nA backup of your old profiles has been saved to:\n\n{backupDir}";
