@@ -82,7 +82,7 @@ namespace com.velvotec.api.tokens
             {
                 // The debug trace is kept on the master keyword token, so calling this before
                 // setMasterKeywordToken fails while debugging is on.
-                masterKeywordToken.dbg.addStack((object)i);
+                masterKeywordToken.dbg.addStack(i);
             }
             length = i;
         }
@@ -106,7 +106,7 @@ namespace com.velvotec.api.tokens
         {
             if (TokenDebug.isDebug())
             {
-                masterKeywordToken.dbg.addStack((object)i);
+                masterKeywordToken.dbg.addStack(i);
             }
             level = i;
         }

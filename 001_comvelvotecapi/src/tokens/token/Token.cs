@@ -579,7 +579,7 @@ namespace com.velvotec.api.tokens.token
         {
             if (TokenDebug.isDebug())
             {
-                dbg.addStack((object)i);
+                dbg.addStack(i);
             }
 
             index = i;

@@ -29,7 +29,7 @@ namespace com.velvotec.api.tokens.token
         {
             if (TokenDebug.isDebug())
             {
-                firstToken.dbg.addStack((object)s);
+                firstToken.dbg.addStack(s);
             }
 
             groupLength = s;
@@ -54,7 +54,7 @@ namespace com.velvotec.api.tokens.token
         {
             if (TokenDebug.isDebug())
             {
-                firstToken.dbg.addStack((object)s);
+                firstToken.dbg.addStack(s);
             }
 
             nbrOfTokensInGroup = s;

@@ -30,7 +30,7 @@ namespace com.velvotec.api.tokens.token
         {
             if (TokenDebug.isDebug())
             {
-                token.dbg.addStack((object)i);
+                token.dbg.addStack(i);
             }
 
             nbrOfBlanks = i;

@@ -345,7 +345,7 @@ public class TokenKeyword {
 
     public virtual void setSurroundedByBracket(bool b) {
         if (TokenDebug.isDebug()) {
-            token.dbg.addStack((object)b);
+            token.dbg.addStack(b);
         }
 
         surroundedByBracket = b;
@@ -357,7 +357,7 @@ public class TokenKeyword {
 
     public virtual void setAlignIncrement(int i) {
         if (TokenDebug.isDebug()) {
-            token.dbg.addStack((object)i);
+            token.dbg.addStack(i);
         }
 
         alignIncrement = i;

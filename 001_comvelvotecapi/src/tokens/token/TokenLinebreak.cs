@@ -22,7 +22,7 @@ public class TokenLinebreak {
     public virtual void setNbrOfLinebreaksAfterT(int? i) {
         if (i.HasValue) {
             if (TokenDebug.isDebug()) {
-                token.dbg.addStack((object)i);
+                token.dbg.addStack(i);
             }
 
             nbrOfLinebreaksAfterT = i.Value;
@@ -36,7 +36,7 @@ public class TokenLinebreak {
     public virtual void setNbrOfLinebreaksBeforeT(int? i) {
         if (i.HasValue) {
             if (TokenDebug.isDebug()) {
-                token.dbg.addStack((object)i);
+                token.dbg.addStack(i);
             }
 
             nbrOfLinebreaksBeforeT = i.Value;
