@@ -107,7 +107,7 @@ public class TokenKeyword {
         mk.setGroup(kwg);
         mk.setKName(kwn);
         mk.setMatchResult(null);
-        mk.setMatchActions((MatchAction)null);
+        mk.setMatchActions(null);
         addMatchedKeyword(mk);
     }
 
@@ -131,7 +131,7 @@ public class TokenKeyword {
             if (matchedK.getGroup() == kwgOld && matchedK.getKName() == knOld) {
                 matchedK.setGroup(kwgNew);
                 matchedK.setKName(knNew);
-                matchedK.setMatchActions((MatchAction)null);
+                matchedK.setMatchActions(null);
                 matchedK.setMatchResult(null);
                 matchedKeyword = matchedK;
 
@@ -381,12 +381,12 @@ public class TokenKeyword {
 
     public virtual bool isNotFirstAlignToken() {
         // Reference comparison: true when this token aligns to a different token.
-        return alignToken != null && !((object)alignToken == (object)token);
+        return alignToken != null && !(alignToken == token);
     }
 
     public virtual bool isFirstAlignToken() {
         // True only when the token is its own alignment anchor.
-        return (object)alignToken == (object)token && token != null;
+        return alignToken == token && token != null;
     }
 
     public virtual MatchedKeyword getTempMatchedKeyword() {
