@@ -36,12 +36,10 @@ namespace com.velvotec.api.tokens
         
         public virtual string getLineAsString()
         {
-            int pIndent = primaryIndentTotal;
-
             // The line starts with the primary indent. Then each token is preceded by its own
             // number of blanks.
             string sb = StringUtil.repeat(' '
-                        , pIndent);
+                        , primaryIndentTotal);
             // blanks were previously added to sbit, are therefore ignored now
             foreach (Token t in lineTokenList)
             {

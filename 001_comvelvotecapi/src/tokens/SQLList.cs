@@ -28,8 +28,7 @@ namespace com.velvotec.api.tokens
 
         public virtual SQL getSQL(int i)
         {
-            SQL sql = getSqlTokenList()[i];
-            return sql;
+            return getSqlTokenList()[i];
         }
 
         public SQL addSql(Token token, bool isStartRootSql)

@@ -428,8 +428,7 @@ namespace com.velvotec.api.tokens.token
 
         public virtual Token getMaxToken()
         {
-            Token t = tokenArrayList[maxNbrOfTokens];
-            return t;
+            return tokenArrayList[maxNbrOfTokens];
         }
 
         public virtual BracketList getBracketlist()
