@@ -38,26 +38,26 @@ namespace com.velvotec.api.tokens
                 token.dbg.addStack("tix:" + token.getIndex() + " " + isStartRootSql);
             }
 
-            SQL i = new SQL(this);
+            SQL sql = new SQL(this);
             // Added before the setters run, so getIndex and getRootSQL can already find this
             // statement in the list.
-            sqlTokenList.Add(i);
+            sqlTokenList.Add(sql);
 
-            i.setMasterKeywordToken(token);
-            i.setLevel(token.getBracket().getLevel());
+            sql.setMasterKeywordToken(token);
+            sql.setLevel(token.getBracket().getLevel());
             // Every new statement first reaches to the last token; an enclosing statement narrows
             // this later through setEndToken.
-            i.setEndToken(token.getTokenlist().getMaxToken());
+            sql.setEndToken(token.getTokenlist().getMaxToken());
             if (isStartRootSql)
             {
-                i.setRootSql(i);
+                sql.setRootSql(sql);
             }
             else
             {
-                i.setRootSql(getRootSQL(i));
+                sql.setRootSql(getRootSQL(sql));
             }
 
-            return i;
+            return sql;
 
         }
 

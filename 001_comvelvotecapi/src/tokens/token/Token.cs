@@ -75,13 +75,13 @@ namespace com.velvotec.api.tokens.token
 
         public override string ToString()
         {
-            var i = getText();
+            var s = getText();
             if (key.getAllKeywordGroups().Count > 0)
             {
-                i = i + ":" + key.getAllKeywordGroups() + ":" + key.getAllKNames();
+                s = s + ":" + key.getAllKeywordGroups() + ":" + key.getAllKNames();
             }
 
-            return i;
+            return s;
         }
 
         public virtual void setLine(Line l)
