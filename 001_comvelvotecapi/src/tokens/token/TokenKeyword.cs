@@ -151,9 +151,9 @@ public class TokenKeyword {
     /// <summary>
     /// The alignment is set even when the keyword is dropped as a duplicate or TEMP.
     /// </summary>
-    public virtual void addAlignedKeyword(KG kwg, KN kwn, Token tStack, int alignIncrement) {
+    public virtual void addAlignedKeyword(KG kwg, KN kwn, Token alignToken, int alignIncrement) {
         addMatchedKeyword(kwg, kwn);
-        setAlignToken(tStack);
+        setAlignToken(alignToken);
         setAlignIncrement(alignIncrement);
     }
 
