@@ -128,9 +128,9 @@ namespace com.velvotec.api.tokens.token
         /// Merges the next nbrOfTokens-1 non-empty tokens into the given token and empties the
         /// absorbed ones. The mode controls what goes between their texts.
         /// </summary>
-        public virtual void concat(Token token, int nbrOfTokens, ConcatMode gap)
+        public virtual void concat(Token token, int nbrOfTokens, ConcatMode concatMode)
         {
-            switch (gap)
+            switch (concatMode)
             {
 
                 case ConcatMode.FIX_TOKENNBR_WITHOUT_BLANKS:
@@ -281,12 +281,12 @@ namespace com.velvotec.api.tokens.token
         /// Builds the token's text up to the matched string, taking whole tokens while they fit.
         /// The next token is split when it would overflow, and its remainder stays in place.
         /// </summary>
-        public virtual void concat(Token token, MatchResult result, ConcatMode gapSpaces)
+        public virtual void concat(Token token, MatchResult result, ConcatMode concatMode)
         {
             string matchstr = result.getMatchedString();
             string gap = " ";
             // In here the String s is the concatenation of the tokens' text without blanks
-            if (gapSpaces == ConcatMode.ALL_ADJACENT_TOKENS)
+            if (concatMode == ConcatMode.ALL_ADJACENT_TOKENS)
             {
                 gap = "";
             }
