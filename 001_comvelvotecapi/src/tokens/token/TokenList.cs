@@ -600,13 +600,12 @@ namespace com.velvotec.api.tokens.token
         }
 
         /// <summary>
-        /// Despite the parameter name, the search starts just before index nbrSearch and walks back
-        /// to find the nearest non-empty token. Index 1 is never checked.
+        /// The search starts just before the given index and walks back to find the nearest
+        /// non-empty token. Index 1 is never checked.
         /// </summary>
-        protected internal virtual Token getLast(int nbrSearch)
+        protected internal virtual Token getLast(int index)
         {
-            // n: number of tokens to search for
-            i = nbrSearch;
+            i = index;
             while (i > 1)
             {
                 i--;
