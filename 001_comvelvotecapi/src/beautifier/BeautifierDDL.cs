@@ -175,8 +175,8 @@ namespace com.velvotec.api.beautifier {
             }
 
             tComma.now.increaseCommasPerLine();
-            Bracket b = tComma.getBracket();
-            b.increaseNowNbrCommas();
+            Bracket bracket = tComma.getBracket();
+            bracket.increaseNowNbrCommas();
             int nbrCommas = gui.getInt(Option.LB_NBR_COMMASPERLINE);
             setCommaLinebreak(tComma, nbrCommas);
         }

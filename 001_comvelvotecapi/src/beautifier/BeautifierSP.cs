@@ -93,16 +93,16 @@ namespace com.velvotec.api.beautifier
 				return false;
 			}
 
-			com.velvotec.api.tokens.Bracket b = token.getBracket();
+			com.velvotec.api.tokens.Bracket bracket = token.getBracket();
 
-			if (b.isSurroundsSQL())
+			if (bracket.isSurroundsSQL())
 			{
 				token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_SELECTBRACKET) ? 1 : 0, gui.ist(Option.LBA_SELECTBRACKET) ? 1 : 0);
 				token.ind.setIndent(0, gui.ist(Option.IND_AFT_SELECTBR) ? 1 : 0);
 				return true;
 			}
 
-			if (b.isSurroundsCondition())
+			if (bracket.isSurroundsCondition())
 			{
 				if (gui.ist(Option.SP_IND_CONDITIONBR))
 				{
@@ -144,11 +144,11 @@ namespace com.velvotec.api.beautifier
 				return true;
 			}
 
-			if (b.isSurroundsSPParms())
+			if (bracket.isSurroundsSPParms())
 			{
 				// A parameter bracket with no commas (one parameter or none) never gets breaks
 				// from the options, so short calls stay on one line.
-				if (b.getNbrCommas() > 0)
+				if (bracket.getNbrCommas() > 0)
 				{
 					token.lbr.setNbrOfLinebreaks(gui.ist(Option.SP_LBB_OPENPARMBRACKET) ? 1 : 0, gui.ist(Option.SP_LBA_OPENPARMBRACKET) ? 1 : 0);
 				}
@@ -162,7 +162,7 @@ namespace com.velvotec.api.beautifier
 				return true;
 			}
 
-			if (b.isSurroundsCase())
+			if (bracket.isSurroundsCase())
 			{
 				Beautifier.beautifyLinebreakCase(token);
 				if (gui.ist(Option.IND_CASEBRACKET))
@@ -181,8 +181,8 @@ namespace com.velvotec.api.beautifier
 				return true;
 			}
 
-			token.ind.setIndent(b.isPrimaryIndentIncreaseBefore() ? 1 : 0, b.isPrimaryIndentIncreaseAfter() ? 1 : 0);
-			token.lbr.setNbrOfLinebreaks(b.hasLbb() ? 1 : 0, b.hasLba() ? 1 : 0);
+			token.ind.setIndent(bracket.isPrimaryIndentIncreaseBefore() ? 1 : 0, bracket.isPrimaryIndentIncreaseAfter() ? 1 : 0);
+			token.lbr.setNbrOfLinebreaks(bracket.hasLbb() ? 1 : 0, bracket.hasLba() ? 1 : 0);
 
 			return true;
 		}
@@ -248,10 +248,10 @@ namespace com.velvotec.api.beautifier
 			// The counters go up before the limit check, so the check sees this comma as already
 			// counted.
 			tComma.now.increaseCommasPerLine();
-			com.velvotec.api.tokens.Bracket b = tComma.getBracket();
-			b.increaseNowNbrCommas();
+			com.velvotec.api.tokens.Bracket bracket = tComma.getBracket();
+			bracket.increaseNowNbrCommas();
 
-			if (b.isSurroundsSPParms())
+			if (bracket.isSurroundsSPParms())
 			{
 				setCommaLinebreakParms(tComma, gui.getInt(Option.SP_LB_NBR_COMMASPERLINE));
 				return;
@@ -410,30 +410,30 @@ namespace com.velvotec.api.beautifier
 			{
 				return false;
 			}
-			com.velvotec.api.tokens.Bracket b = token.getBracket();
+			com.velvotec.api.tokens.Bracket bracket = token.getBracket();
 
 			// temporary alignment can be changed later by parms and others
-			token.ind.alignAndLock(b.getStartToken(), 0);
+			token.ind.alignAndLock(bracket.getStartToken(), 0);
 
-			if (b.isSurroundsSQL())
+			if (bracket.isSurroundsSQL())
 			{
 				token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_CLOSESELECTBRACKET) ? 1 : 0, gui.ist(Option.LBA_CLOSESELECTBRACKET) ? 1 : 0);
 				return true;
 			}
 
-			if (b.isSurroundsCondition())
+			if (bracket.isSurroundsCondition())
 			{
 				token.lbr.setNbrOfLinebreaks(gui.ist(Option.SP_LBB_CLOSECONDITIONBR) ? 1 : 0, gui.ist(Option.SP_LBA_CLOSECONDITIONBR) ? 1 : 0);
 				return true;
 			}
 
-			if (b.isSurroundsSPParms())
+			if (bracket.isSurroundsSPParms())
 			{
 				if (gui.ist(Option.SP_LBB_CLOSEPARMBRACKET))
 				{
 					// Same rule as the opening bracket: a break before the closing bracket only
 					// when there are commas.
-					if (b.getNbrCommas() > 0)
+					if (bracket.getNbrCommas() > 0)
 					{
 						token.lbr.setNbrOfLinebreaks(1, null);
 					}
@@ -450,13 +450,13 @@ namespace com.velvotec.api.beautifier
 				return true;
 			}
 
-			if (b.isSurroundsCase())
+			if (bracket.isSurroundsCase())
 			{
 				token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_CLOSECASEBRACKET) ? 1 : 0, gui.ist(Option.LBA_CLOSECASEBRACKET) ? 1 : 0);
 				return true;
 			}
-			token.lbr.setNbrOfLinebreaks(b.hasLbb() ? 1 : 0, b.hasLba() ? 1 : 0);
-			if (b.isPrimaryIndentIncreaseBefore())
+			token.lbr.setNbrOfLinebreaks(bracket.hasLbb() ? 1 : 0, bracket.hasLba() ? 1 : 0);
+			if (bracket.isPrimaryIndentIncreaseBefore())
 			{
 				token.ind.setIndent(null, -1);
 			}

@@ -385,10 +385,10 @@ namespace com.velvotec.api.beautifier
                 // The counter is only increased for commas that may break, so commas that never
                 // break do not count toward a line's limit.
                 tComma.now.increaseCommasPerLine();
-                Bracket bra = tComma.getBracket();
-                bra.increaseNowNbrCommas();
+                Bracket bracket = tComma.getBracket();
+                bracket.increaseNowNbrCommas();
 
-                if (bra.isSurroundsFunctionList())
+                if (bracket.isSurroundsFunctionList())
                 {
                     // The function name is the token before the opening bracket, skipping brackets
                     // and comments. Which function group it belongs to picks the pair of comma
@@ -396,27 +396,27 @@ namespace com.velvotec.api.beautifier
                     Token tLast = tokenlist.getLastNoBracketNoComment(tComma.getBracket().getStartToken());
                     if (tLast.isAlso(KN.MY_SQLFUNCTION_GROUP1))
                     {
-                        Beautifier.setCommaLinebreakFuncList(tComma, bra.getNowNbrCommas(), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST));
+                        Beautifier.setCommaLinebreakFuncList(tComma, bracket.getNowNbrCommas(), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST));
                     }
                     else if (tLast.isAlso(KN.MY_SQLFUNCTION_GROUP2))
                     {
-                        Beautifier.setCommaLinebreakFuncList(tComma, bra.getNowNbrCommas(), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST2_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST2));
+                        Beautifier.setCommaLinebreakFuncList(tComma, bracket.getNowNbrCommas(), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST2_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST2));
                     }
                     else if (tLast.isAlso(KN.MY_SQLFUNCTION_GROUP3))
                     {
-                        Beautifier.setCommaLinebreakFuncList(tComma, bra.getNowNbrCommas(), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST3_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST3));
+                        Beautifier.setCommaLinebreakFuncList(tComma, bracket.getNowNbrCommas(), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST3_L1), gui.getInt(Option.LB_NBR_COMMASINFUNCTIONLIST3));
                     }
                     else if (tLast.isAlso(KN.MY_SQLFUNCTION_DECODE, KN.MY_SQLFUNCTION_IIF))
                     {
                         // DECODE and IIF use fixed limits of 1 and 2 rather than options.
-                        Beautifier.setCommaLinebreakFuncList(tComma, bra.getNowNbrCommas(), 1, 2);
+                        Beautifier.setCommaLinebreakFuncList(tComma, bracket.getNowNbrCommas(), 1, 2);
                     }
                     else
                     {
                         // no output for default value in function call
                     }
                 }
-                else if (bra.isSurroundsInsertValues())
+                else if (bracket.isSurroundsInsertValues())
                 {
                     setCommaLinebreak(tComma, gui.getInt(Option.LB_NBR_COMMASINSERTPERLINE), gui.ist(Option.LBB_COMMAINSERT), gui.ist(Option.LBA_COMMAINSERT));
                 }
@@ -513,41 +513,41 @@ namespace com.velvotec.api.beautifier
 
         private static void beautifyCloseBracketSQL(Token token)
         {
-            Bracket b = token.getBracket();
+            Bracket bracket = token.getBracket();
 
             // A closing bracket always lines up with its opening bracket, before any break rule
             // applies.
-            token.ind.alignAndLock(b.getStartToken(), 0);
+            token.ind.alignAndLock(bracket.getStartToken(), 0);
 
-            if (b.isSurroundsSQL() || b.isSurroundsCTECols())
+            if (bracket.isSurroundsSQL() || bracket.isSurroundsCTECols())
             {
                 // select/cte
                 token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_CLOSESELECTBRACKET) ? 1 : 0,
                                              gui.ist(Option.LBA_CLOSESELECTBRACKET) ? 1 : 0);
             }
-            else if (b.isSurroundsCondition())
+            else if (bracket.isSurroundsCondition())
             {
                 token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_CLOSECONDITIONBRACKET) ? 1 : 0,
                                              gui.ist(Option.LBA_CLOSECONDITIONBRACKET) ? 1 : 0);
             }
-            else if (b.isSurroundsCase())
+            else if (bracket.isSurroundsCase())
             {
                 token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_CLOSECASEBRACKET) ? 1 : 0,
                                              gui.ist(Option.LBA_CLOSECASEBRACKET) ? 1 : 0);
             }
-            else if (b.isSurroundsInsertValues())
+            else if (bracket.isSurroundsInsertValues())
             {
                 token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_CLOSEINSERTBRACKET) ? 1 : 0,
                                              gui.ist(Option.LBA_CLOSEINSERTBRACKET) ? 1 : 0);
             }
             else
             {
-                token.lbr.setNbrOfLinebreaks(b.hasLbb() ? 1 : 0,
-                                             b.hasLba() ? 1 : 0);
+                token.lbr.setNbrOfLinebreaks(bracket.hasLbb() ? 1 : 0,
+                                             bracket.hasLba() ? 1 : 0);
 
                 // Undoes the extra indent the opening bracket added before itself, so the text
                 // after ) goes back to the outer level.
-                if (b.isPrimaryIndentIncreaseBefore())
+                if (bracket.isPrimaryIndentIncreaseBefore())
                 {
                     token.ind.setIndent(null, -1);
                 }
@@ -561,14 +561,14 @@ namespace com.velvotec.api.beautifier
                 return;
             }
 
-            Bracket b = token.getBracket();
+            Bracket bracket = token.getBracket();
 
-            if (b.isSurroundsSQL() || b.isSurroundsCTECols())
+            if (bracket.isSurroundsSQL() || bracket.isSurroundsCTECols())
             {
                 // select/cte
                 token.ind.setIndent(null, gui.ist(Option.IND_AFT_SELECTBR) ? 1 : 0);
             }
-            else if (b.isSurroundsInsertValues())
+            else if (bracket.isSurroundsInsertValues())
             {
 
                 // For INSERT ... (SELECT ...) the bracket gets no insert indent and the SELECT
@@ -576,21 +576,21 @@ namespace com.velvotec.api.beautifier
                 // matching ) can take it back.
                 if (!tokenlist.getNextNoBracketNoComment(token).isAlso(KN.SELECT))
                 {
-                    token.ind.setIndent(b.isPrimaryIndentIncreaseBefore() ? 1 : 0,
+                    token.ind.setIndent(bracket.isPrimaryIndentIncreaseBefore() ? 1 : 0,
                                         gui.ist(Option.IND_INSERTBRACKET) ? 1 : 0);
-                    b.setPrimaryIndentIncreaseAfter(gui.ist(Option.IND_INSERTBRACKET));
+                    bracket.setPrimaryIndentIncreaseAfter(gui.ist(Option.IND_INSERTBRACKET));
                 }
             }
-            else if (b.isSurroundsCondition())
+            else if (bracket.isSurroundsCondition())
             {
                 token.ind.setIndent(null, gui.ist(Option.IND_AFT_CONDITIONBR) ? 1 : 0);
             }
-            else if (b.isForXML())
+            else if (bracket.isForXML())
             {
                 token.ind.setIndent(null, 1);
             }
-            else token.ind.setIndent(b.isPrimaryIndentIncreaseBefore() ? 1 : 0,
-                                     b.isPrimaryIndentIncreaseAfter() ? 1 : 0);
+            else token.ind.setIndent(bracket.isPrimaryIndentIncreaseBefore() ? 1 : 0,
+                                     bracket.isPrimaryIndentIncreaseAfter() ? 1 : 0);
         }
 
         /// <summary>
@@ -677,16 +677,16 @@ namespace com.velvotec.api.beautifier
         /// </summary>
         protected internal virtual bool beautifyOpenBracketLinebreakSQL(Token token)
         {
-            Bracket b = token.getBracket();
+            Bracket bracket = token.getBracket();
             Token tokenLast = token.getLastNonEmpty();
 
-            if (b.isForXML())
+            if (bracket.isForXML())
             {
                 token.lbr.setNbrOfLinebreaks(0, 0);
                 return true;
             }
 
-            if (b.isSurroundsSQL() || b.isSurroundsCTECols())
+            if (bracket.isSurroundsSQL() || bracket.isSurroundsCTECols())
             {
                 // select/cte
                 if (tokenLast.isAlso(KG.SQL_STRUCTURE))
@@ -704,14 +704,14 @@ namespace com.velvotec.api.beautifier
                 return true;
             }
 
-            if (b.isSurroundsInsertValues())
+            if (bracket.isSurroundsInsertValues())
             {
                 token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_OPENINSERTBRACKET) ? 1 : 0,
                                              gui.ist(Option.LBA_OPENINSERTBRACKET) ? 1 : 0);
                 return true;
             }
 
-            if (b.isSurroundsCase())
+            if (bracket.isSurroundsCase())
             {
                 Beautifier.beautifyLinebreakCase(token);
                 return true;
@@ -719,7 +719,7 @@ namespace com.velvotec.api.beautifier
 
             // Later statements override earlier ones on the same side, so LBB_CASE_WHEN, checked
             // last, can remove breaks on both sides inside a CASE.
-            if (b.isSurroundsCondition())
+            if (bracket.isSurroundsCondition())
             {
                 if (gui.ist(Option.LBA_CONDITIONBRACKET))
                 {
@@ -758,10 +758,10 @@ namespace com.velvotec.api.beautifier
             }
 
             // Rest
-            if (b.hasLba() || b.hasLbb())
+            if (bracket.hasLba() || bracket.hasLbb())
             {
-                token.lbr.setNbrOfLinebreaks(b.hasLbb() ? 1 : 0,
-                                             b.hasLba() ? 1 : 0);
+                token.lbr.setNbrOfLinebreaks(bracket.hasLbb() ? 1 : 0,
+                                             bracket.hasLba() ? 1 : 0);
                 return true;
             }
 
@@ -844,12 +844,12 @@ namespace com.velvotec.api.beautifier
                     return true;
                 }
                 
-                Bracket bra = token.getBracket();
+                Bracket bracket = token.getBracket();
 
                 // Inside a PARTITION bracket, PARTITION BY and ORDER BY each start a line. ORDER
                 // BY steps back one level before, to line up with PARTITION BY, and both indent
                 // their list by one.
-                if (bra.isForPartition())
+                if (bracket.isForPartition())
                 {
                     if (token.isAlso(KN.PARTITION_BY))
                     {

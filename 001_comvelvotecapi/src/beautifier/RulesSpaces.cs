@@ -476,12 +476,12 @@ namespace com.velvotec.api.beautifier {
         /// order.
         /// </summary>
         private static void shift2ndTokenOfLineForParms(Token token) {
-            Bracket b = token.getBracket();
-            if (!b.isSurroundsSPParms()) {
+            Bracket bracket = token.getBracket();
+            if (!bracket.isSurroundsSPParms()) {
                 return;
             }
 
-            if (b.getNbrCommas() == 0) {
+            if (bracket.getNbrCommas() == 0) {
                 return;
             }
 
@@ -498,12 +498,12 @@ namespace com.velvotec.api.beautifier {
             }
 
             if (token.eq("(")) {
-                b.resetNowNbrCommas();
+                bracket.resetNowNbrCommas();
                 return;
             }
 
             if (token.eq(",")) {
-                b.increaseNowNbrCommas();
+                bracket.increaseNowNbrCommas();
                 return;
             }
 
