@@ -3,8 +3,6 @@ using com.velvotec.api.options;
 using com.velvotec.api.tokens;
 using com.velvotec.api.tokens.token;
 
-using C = System.Math;
-
 namespace com.velvotec.api.beautifier {
     /// <summary>
     /// Takes the values prepared by the beautifier for the whole SQL statement and defines styles to be applied to the SQL statement.
@@ -372,7 +370,7 @@ namespace com.velvotec.api.beautifier {
                 // Fixed column mode: e.g. target 40 with the token at 33 gives 7 blanks, and never
                 // fewer than 1, so a token past the column keeps one blank.
                 diff = gui.getInt(Option.ALI_ASPOSITIONVALUE) - line.getLinePos(token);
-                token.spa.setNbrOfBlanks(C.Max(1, diff));
+                token.spa.setNbrOfBlanks(System.Math.Max(1, diff));
             } else {
                 Line previousLine = line.getPreviousLine();
                 Token prevToken = previousLine.getFirstTokenWithAlignmentGroup(ag, token.getBracketLevel());
@@ -405,7 +403,7 @@ namespace com.velvotec.api.beautifier {
                 // Blanks are capped by the free room up to the page width, e.g. width 80, line 76,
                 // 10 missing gives 4; a full line gets none and stays out of line.
                 if (lengthFreeInLine > 0) {
-                    token2Align.spa.addNbrOfBlanks(C.Min(nbrMissingBlanks, lengthFreeInLine));
+                    token2Align.spa.addNbrOfBlanks(System.Math.Min(nbrMissingBlanks, lengthFreeInLine));
                 }
                 linePrev = linePrev.getPreviousLine();
                 token2Align = linePrev.getFirstTokenWithAlignmentGroup(ag, brLevel);
