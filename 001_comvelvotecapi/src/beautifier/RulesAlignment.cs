@@ -140,8 +140,7 @@ namespace com.velvotec.api.beautifier {
 
                 // Only the first four commas of a line get a group; a fifth or later comma falls
                 // through the switch and stays ungrouped.
-                int nbrCommas1 = token.now.getCommasPerLine();
-                switch(nbrCommas1) {
+                switch(token.now.getCommasPerLine()) {
                     case 1:
                         token.ali.setAG(AlignmentGroup.ALIGNGROUP_12_COMMAS);
                         break;
