@@ -130,11 +130,11 @@ namespace com.velvotec.api.beautifier {
 
             // Function list
             if (token.getBracket().isSurroundsFunctionList()) {
-                Token bracketToken = tokenlist.getLastNoBracketNoComment(token.getBracket().getStartToken());
+                Token functionToken = tokenlist.getLastNoBracketNoComment(token.getBracket().getStartToken());
                 // Each function group has its own switch; the comma stays ungrouped when the
                 // switch for its function's group is off. && binds tighter than ||, so each group
                 // is tested with its own option.
-                if (bracketToken.isAlso(KN.MY_SQLFUNCTION_GROUP1) && !gui.ist(Option.ALI_COMMA_FUNCTIONLIST) || bracketToken.isAlso(KN.MY_SQLFUNCTION_GROUP2) && !gui.ist(Option.ALI_COMMA_FUNCTIONLIST2) || bracketToken.isAlso(KN.MY_SQLFUNCTION_GROUP3) && !gui.ist(Option.ALI_COMMA_FUNCTIONLIST3)) {
+                if (functionToken.isAlso(KN.MY_SQLFUNCTION_GROUP1) && !gui.ist(Option.ALI_COMMA_FUNCTIONLIST) || functionToken.isAlso(KN.MY_SQLFUNCTION_GROUP2) && !gui.ist(Option.ALI_COMMA_FUNCTIONLIST2) || functionToken.isAlso(KN.MY_SQLFUNCTION_GROUP3) && !gui.ist(Option.ALI_COMMA_FUNCTIONLIST3)) {
                     return;
                 }
 
