@@ -61,8 +61,8 @@ namespace com.velvotec.api.beautifier {
                 // IS/AS starts a body unless followed by NULL or NOT, as in IS NULL or IS NOT
                 // NULL, which stay inline.
                 if (token.eqLc("is", "as")) {
-                    Token n = token.getNextNonEmpty();
-                    if (!n.eqLc("null", "not")) {
+                    Token next = token.getNextNonEmpty();
+                    if (!next.eqLc("null", "not")) {
                         token.lbr.setNbrOfLinebreaks(1, 1);
                         token.ind.setIndent(-1, 1);
                     }

@@ -495,10 +495,10 @@ namespace com.velvotec.api.beautifier
 
 				if (token.eqLc("is", "as"))
 				{
-					Token t1 = token.getNextNonEmpty();
+					Token next = token.getNextNonEmpty();
 					// IS/AS starting a body goes on its own line, outdented, with the body
 					// indented. IS NULL and IS NOT are left as they are.
-					if (!t1.eqLc("null", "not"))
+					if (!next.eqLc("null", "not"))
 					{
 						token.lbr.setNbrOfLinebreaks(1, 1);
 						token.ind.setIndent(-1, 1);
@@ -534,8 +534,8 @@ namespace com.velvotec.api.beautifier
 
 				if (token.eqLc("is", "as"))
 				{
-					Token t1 = token.getNextNonEmpty();
-					if (!t1.eqLc("null", "not"))
+					Token next = token.getNextNonEmpty();
+					if (!next.eqLc("null", "not"))
 					{
 						token.lbr.setNbrOfLinebreaks(1, 1);
 						token.ind.setIndent(-1, 1);
