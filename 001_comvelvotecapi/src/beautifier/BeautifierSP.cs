@@ -579,8 +579,7 @@ namespace com.velvotec.api.beautifier
 				{
 					token.lbr.setNbrOfLinebreaks(1, 1);
 					token.ind.setIndent(null, 1);
-					Token t0_NoComment = tokenlist.getLastNoComment(token);
-					if (!t0_NoComment.eqLc("then", "else", "elsif", "elseif"))
+					if (!tokenlist.getLastNoComment(token).eqLc("then", "else", "elsif", "elseif"))
 					{
 						token.ind.setIndent(-1, null);
 					}
