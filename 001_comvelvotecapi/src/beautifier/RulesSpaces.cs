@@ -439,12 +439,12 @@ namespace com.velvotec.api.beautifier {
             }
 
 
-            int id;
+            int kwLength;
             if (last.roleToken.isStartTokenGroup()) {
-                id = last.group.getGroupLength();
+                kwLength = last.group.getGroupLength();
             }
             else {
-                id = last.getLengthWithoutBlanks();
+                kwLength = last.getLengthWithoutBlanks();
             }
 
             int ind = last.ind.getPrimaryIndent();
@@ -455,12 +455,12 @@ namespace com.velvotec.api.beautifier {
                 if (last.key.isSurroundedByBracket() && !gui.ist(Option.LBA_SELECTBRACKET) && gui.ist(Option.LBB_SELECTBRACKET))
                 {
                     ind = last.getBracket().getStartToken().ind.getPrimaryIndent();
-                    id += last.spa.getNbrOfBlanks() + 1;
+                    kwLength += last.spa.getNbrOfBlanks() + 1;
                 }
             }
 
             // A gap under 1 still leaves one blank, so the token never joins the keyword.
-            int gap = token.ind.getPrimaryIndent() - ind - id;
+            int gap = token.ind.getPrimaryIndent() - ind - kwLength;
             if (gap < 1) {
                 token.spa.setNbrOfBlanks(1);
             }
