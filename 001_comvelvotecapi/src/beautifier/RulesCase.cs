@@ -63,9 +63,9 @@ namespace com.velvotec.api.beautifier {
                     StringTokenizerUtil st = new StringTokenizerUtil(token.getText(), "\" . _", true);
                     StringBuilder newStr = new StringBuilder();
                     while (st.hasMoreTokens()) {
-                        string newString = st.nextToken();
-                        if (newString.Length > 0) {
-                            newStr.Append(newString.Substring(0, 1).ToUpper()).Append(newString.Substring(1).ToLower());
+                        string part = st.nextToken();
+                        if (part.Length > 0) {
+                            newStr.Append(part.Substring(0, 1).ToUpper()).Append(part.Substring(1).ToLower());
                         }
                     }
                     token.setText(newStr.ToString());
