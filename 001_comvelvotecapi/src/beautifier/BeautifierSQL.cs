@@ -271,7 +271,6 @@ namespace com.velvotec.api.beautifier
                 {
                     token.lbr.setNbrOfLinebreaks(gui.ist(Option.LBB_GROUPBY) ? 1 : 0,
                                                  gui.ist(Option.LBA_GROUPBY) ? 1 : 0);
-                } else if (token.isAlso(KN.MERGE_WHEN)){
                 }
             }
         }
