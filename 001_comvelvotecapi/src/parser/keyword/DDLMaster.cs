@@ -11,9 +11,7 @@ namespace com.velvotec.api.parser.keyword
 	using MatchRulesRegex = parser.regex.MatchRulesRegex;
 	using OptionsApi = options.OptionsApi;
 	using Token = tokens.token.Token;
-	using TokenLinebreak = tokens.token.TokenLinebreak;
 	using TokenList = tokens.token.TokenList;
-	using TokenPrimaryIndent = tokens.token.TokenPrimaryIndent;
 	using TokenDebug = com.velvotec.utilities.java.TokenDebug;
 
 	/// <summary>
@@ -82,13 +80,11 @@ namespace com.velvotec.api.parser.keyword
 			MatchAction act = token.key.getKeywordMatchActions(KG.DDL_MASTER);
 			if (act == null || act.getLbB() == null)
 			{
-				TokenLinebreak tlbr = token.lbr;
-				tlbr.setNbrOfLinebreaks(new int?(1), (int?)null);
+				token.lbr.setNbrOfLinebreaks(1, null);
 			}
 			if (act == null || act.getIndA() == null)
 			{
-				TokenPrimaryIndent tind = token.ind;
-				tind.setIndent(null, 1);
+				token.ind.setIndent(null, 1);
 			}
 		}
 

@@ -13,7 +13,6 @@ namespace com.velvotec.api.parser.keyword
 	using MatchRulesRegex = parser.regex.MatchRulesRegex;
 	using OptionsApi = options.OptionsApi;
 	using Token = tokens.token.Token;
-	using TokenLinebreak = tokens.token.TokenLinebreak;
 	using TokenList = tokens.token.TokenList;
 	using TokenDebug = com.velvotec.utilities.java.TokenDebug;
 
@@ -198,8 +197,7 @@ namespace com.velvotec.api.parser.keyword
 			}
 			if (act == null || act.getLbB() == null)
 			{
-				TokenLinebreak tlbr = token.lbr;
-				tlbr.setNbrOfLinebreaks(new int?(1), (int?)null);
+				token.lbr.setNbrOfLinebreaks(1, null);
 			}
 		}
 

@@ -15,9 +15,7 @@ namespace com.velvotec.api.parser.keyword
 	using Option = options.Option;
 	using OptionsApi = options.OptionsApi;
 	using Token = tokens.token.Token;
-	using TokenLinebreak = tokens.token.TokenLinebreak;
 	using TokenList = tokens.token.TokenList;
-	using TokenPrimaryIndent = tokens.token.TokenPrimaryIndent;	
 	using TokenDebug = com.velvotec.utilities.java.TokenDebug;
 
 	public class SQLMaster
@@ -88,18 +86,16 @@ namespace com.velvotec.api.parser.keyword
 			MatchAction act = token.key.getKeywordMatchActions(KG.SQL_MASTER);
 			if (act == null || act.getLbB() == null)
 			{
-				TokenLinebreak tlbr = token.lbr;
 				// With no line break before the keyword from its match action, it gets exactly one
 				// line break.
-				tlbr.setNbrOfLinebreaks(new int?(1), (int?)null);
+				token.lbr.setNbrOfLinebreaks(1, null);
 			}
 			if (act == null || act.getIndA() == null)
 			{
 				OptionsApi gui = token.getTokenlist().getGui();
-				TokenPrimaryIndent tind = token.ind;
 				// The indent after the keyword is 2 when the double-master-keyword option is set,
 				// and 1 otherwise.
-				tind.setIndent(null, gui.ist(Option.IND_DOUBLEMASTERKEYWORD) ? 2 : 1);
+				token.ind.setIndent(null, gui.ist(Option.IND_DOUBLEMASTERKEYWORD) ? 2 : 1);
 			}
 		}
 
@@ -216,8 +212,7 @@ namespace com.velvotec.api.parser.keyword
 		{
 			protected internal SQLServer()
 			{
-				string regex1 = @"select +(distinct +)?top *(\( *)?\S+ *(\) *)?(percent *)?(with ties)?";
-				rexList.add(regex1, KN.UNDEF);
+				rexList.add(@"select +(distinct +)?top *(\( *)?\S+ *(\) *)?(percent *)?(with ties)?", KN.UNDEF);
 				// For this dialect "merge" is added a second time, on top of the general "merge$"
 				// rule.
 				rexList.add("merge$", KN.MERGE);
