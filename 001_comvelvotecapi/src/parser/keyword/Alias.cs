@@ -234,7 +234,7 @@ namespace com.velvotec.api.parser.keyword
 			{
 				return true;
 			}
-			if ((object)next == (object)tokenlist.getZero().t0 || token.roleStmt.isEndSQL())
+			if (next == tokenlist.getZero().t0 || token.roleStmt.isEndSQL())
 			{
 				return true;
 			}

@@ -199,7 +199,7 @@ namespace com.velvotec.api.parser.keyword
 	}
 
 
-	protected internal virtual bool parse(Token token, MatchRulesRegex rexxe, bool sameLvlAsMasterKeyword)
+	protected internal virtual bool parse(Token token, MatchRulesRegex rules, bool sameLvlAsMasterKeyword)
 	{
 	  // When sameLvlAsMasterKeyword is true, only tokens at the same bracket level as their
 	  // statement's master keyword can start a clause, so a "from" inside a subquery bracket is
@@ -216,7 +216,7 @@ namespace com.velvotec.api.parser.keyword
 	  {
 		return false;
 	  }
-	  bool matched = rexxe.match(token);
+	  bool matched = rules.match(token);
 
 	  if (!matched)
 	  {
@@ -344,13 +344,13 @@ namespace com.velvotec.api.parser.keyword
 		}
 
 
-	 Token tokenx = tokenlist.getNextNoComment(token);
+	 Token tNext = tokenlist.getNextNoComment(token);
 
 	  if (sql.now.isInStructure())
 	  {
 		// Reaching the list's zero token means there is no following non-comment token, so the
 		// clause ends at the end of input.
-		if ((object)tokenx == (object)tokenlist.getZero().t0)
+		if (tNext == tokenlist.getZero().t0)
 		{
 		  token.roleStruct.setEndStructure(kn);
 		  sql.now.setInStructure(false);
@@ -359,7 +359,7 @@ namespace com.velvotec.api.parser.keyword
 
 		// An open clause ends at the token just before the next clause keyword or before a closing
 		// SQL bracket.
-		if (tokenx.isAlso(KG.SQL_STRUCTURE))
+		if (tNext.isAlso(KG.SQL_STRUCTURE))
 		{
 		  token.roleStruct.setEndStructure(kn);
 		  sql.now.setInStructure(false);
@@ -367,7 +367,7 @@ namespace com.velvotec.api.parser.keyword
 
 		}
 
-		if (tokenx.isCloseSQLBracket())
+		if (tNext.isCloseSQLBracket())
 		{
 		  token.roleStruct.setEndStructure(kn);
 		  sql.now.setInStructure(false);
@@ -377,17 +377,17 @@ namespace com.velvotec.api.parser.keyword
 	  }
 	  if (token.roleStmt.isEndSQL())
 	  {
-		SQL sqlx = tokenx.getSQL();
+		SQL sqlNext = tNext.getSQL();
 
 		// When a nested statement ends right where its outer statement also ends, the outer
 		// statement's open clause is closed here as well, because the outer statement's own pass
 		// never sees a separate last token.
-		if (sql.getLevel() > sqlx.getLevel() && sqlx.now.isInStructure())
+		if (sql.getLevel() > sqlNext.getLevel() && sqlNext.now.isInStructure())
 		{
-		  if (tokenx.roleStmt.isEndSQL())
+		  if (tNext.roleStmt.isEndSQL())
 		  {
 			token.roleStruct.setEndStructure(kn);
-			sqlx.now.setInStructure(false);
+			sqlNext.now.setInStructure(false);
 		  }
 		}
 	  }
@@ -443,14 +443,14 @@ namespace com.velvotec.api.parser.keyword
 	{
 	  // Only MERGE_WHEN and MERGE_OUTPUT rules are applied, and without the bracket-level check
 	  // that parse uses.
-	  IList<Regex> lrex = rexList.filterRegexListByKN(new List<KN>(){KN.MERGE_WHEN, KN.MERGE_OUTPUT});
+	  IList<Regex> mergeRules = rexList.filterRegexListByKN(new List<KN>(){KN.MERGE_WHEN, KN.MERGE_OUTPUT});
 
 	  tokenlist.resetLoopIndex();
 	  while (tokenlist.hasMoreTokens())
 	  {
 		Token token = tokenlist.getNextAfterHasMore(skipValues);
 
-		rexList.match(token,lrex);
+		rexList.match(token,mergeRules);
 	  }
 	}
 
