@@ -52,15 +52,15 @@ namespace com.velvotec.api.parser.anchor
 		/// Flags a bracket as enclosing a sub-query when an SQL keyword follows an opening bracket
 		/// with only comments in between.
 		/// </summary>
-		public static void parseBrSurroundsSQL(params Skip[] values)
+		public static void parseBrSurroundsSQL(params Skip[] skipValues)
 		{
 			
 			tokenlist.resetLoopIndex();
 			
 			while (tokenlist.hasMoreTokens())
 			{
-				Token t0 = tokenlist.getNextAfterHasMore(values);
-				Bracket br = t0.getBracket();
+				Token token = tokenlist.getNextAfterHasMore(skipValues);
+				Bracket br = token.getBracket();
 				
 				// Index 0 belongs to the zero token, which sits outside every real bracket.
 				if (br.getIndex() == 0)
@@ -68,13 +68,13 @@ namespace com.velvotec.api.parser.anchor
 					continue; //skip zero token
 				}
 				
-				if (t0.isAlso(KG.SQL_MASTER))
+				if (token.isAlso(KG.SQL_MASTER))
 				{
-					if (tokenlist.getLastNoComment(t0).eq("("))
+					if (tokenlist.getLastNoComment(token).eq("("))
 					{
 						br.setSurroundsSQL(true);
 						br.setSurroundsCommaList(true);
-						t0.key.setSurroundedByBracket(true);
+						token.key.setSurroundedByBracket(true);
 					}
 				}
 			}
@@ -205,16 +205,16 @@ namespace com.velvotec.api.parser.anchor
 					return;
 				}
 				
-				Token t0 = tokenlist.getLastNoBracketNoComment(tOpenBr);
-				Token tMaster0 = tOpenBr.getMasterKeywordSQL();
-				Bracket tMasterBr = tMaster0.getBracket();
+				Token tLast = tokenlist.getLastNoBracketNoComment(tOpenBr);
+				Token tMaster = tOpenBr.getMasterKeywordSQL();
+				Bracket masterBr = tMaster.getBracket();
 
 				
-				if (tMaster0.isAlso(KN.WITH_CTE))
+				if (tMaster.isAlso(KN.WITH_CTE))
 				{
 					// Only a bracket one level below WITH is the column list of the CTE; deeper
 					// brackets belong to its body.
-					if (tMasterBr.getLevel() == br.getLevel() - 1)
+					if (masterBr.getLevel() == br.getLevel() - 1)
 					{
 						br.setSurroundsCTECols(true); //this is a list of columns
 						br.setSurroundsCommaList(true);
@@ -225,7 +225,7 @@ namespace com.velvotec.api.parser.anchor
 				
 				// This check comes before the INSERT and condition checks and returns early, so a
 				// MySQL function's return list keeps its cursor indent without line breaks.
-				if (t0.isAlso(KG.MY_SQL_FUNCTION)) //table return list in Functions for MySQL
+				if (tLast.isAlso(KG.MY_SQL_FUNCTION)) //table return list in Functions for MySQL
 				{
 					br.setSurroundsFunctionList(true);
 					br.setSurroundsCommaList(true);
@@ -235,11 +235,11 @@ namespace com.velvotec.api.parser.anchor
 					return;
 				}
 				
-				if (tMaster0.isAlso(KN.INSERT))
+				if (tMaster.isAlso(KN.INSERT))
 				{
 					// Only a bracket directly below INSERT is the value list; nested function
 					// calls keep their own category.
-					if (tMaster0.getBracketLevel() == tOpenBr.getBracketLevel() - 1)
+					if (tMaster.getBracketLevel() == tOpenBr.getBracketLevel() - 1)
 					{
 						br.setSurroundsInsertValues(true); //this is a list of values
 						br.setSurroundsCommaList(true);
@@ -251,15 +251,15 @@ namespace com.velvotec.api.parser.anchor
 				
 				// A bracket after a condition keyword groups a condition, not a comma list, even
 				// if it contains commas.
-				if (t0.isAlso(KN.WHERE, KN.CASE, KN.HAVING, KN.AND_OR, KN.JOIN_ON, KN.NOT))
+				if (tLast.isAlso(KN.WHERE, KN.CASE, KN.HAVING, KN.AND_OR, KN.JOIN_ON, KN.NOT))
 				{
 					br.setSurroundsCondition(true);
 					br.setSurroundsCommaList(false);
 					return;
 				}
 				
-				Token tnext = tokenlist.getNextNoBracketNoComment(tOpenBr);
-				if (tnext.isAlso(KN.CASE))
+				Token tNext = tokenlist.getNextNoBracketNoComment(tOpenBr);
+				if (tNext.isAlso(KN.CASE))
 				{
 					br.setSurroundsCase(true);
 					br.setPrimaryIndentIncreaseAfter(true);
@@ -269,9 +269,9 @@ namespace com.velvotec.api.parser.anchor
 				
 				// Only an OVER clause that begins with PARTITION BY gets breaks; OVER (ORDER BY …)
 				// stays as it is.
-				if (t0.eqLc("over"))
+				if (tLast.eqLc("over"))
 				{
-					if (tnext.isAlso(KN.PARTITION_BY))
+					if (tNext.isAlso(KN.PARTITION_BY))
 					{
 						br.setForPartition(true);
 						br.setSurroundsCommaList(true);
@@ -295,11 +295,11 @@ namespace com.velvotec.api.parser.anchor
 					return;
 				}
 				
-				Token t0 = token.getDDL();
+				Token tDDL = token.getDDL();
 				
 				// The level check limits this to the outer column list of CREATE TABLE or CREATE
 				// INDEX, not type arguments such as varchar(10).
-				if (t0.isAlso(KN.CREATE_TABLE, KN.CREATE_INDEX) && t0.getBracketLevel() == token.getBracketLevel() - 1)
+				if (tDDL.isAlso(KN.CREATE_TABLE, KN.CREATE_INDEX) && tDDL.getBracketLevel() == token.getBracketLevel() - 1)
 				{
 					br.setSurroundsCommaList(true);
 					br.setSurroundsDDLCreateParms(true);
@@ -318,13 +318,11 @@ namespace com.velvotec.api.parser.anchor
 					return;
 				}
 
-				Token t0;
-				t0 = BracketCategory.tokenlist.getLastNoBracketNoComment(token);
+				Token tLast = BracketCategory.tokenlist.getLastNoBracketNoComment(token);
 				
-				Bracket bracket;
-				bracket = token.getBracket();
+				Bracket bracket = token.getBracket();
 				
-				if (t0.eqLc("object", "record"))
+				if (tLast.eqLc("object", "record"))
 				{
 					bracket.setSurroundsCommaList(true);														//B094A
 				}
@@ -348,10 +346,9 @@ namespace com.velvotec.api.parser.anchor
 
 				Bracket br = token.getBracket();
 
-				Token t0;
-				t0 = BracketCategory.tokenlist.getLastNoBracketNoComment(token);
+				Token tLast = BracketCategory.tokenlist.getLastNoBracketNoComment(token);
 
-				if (t0.eqLc("xmltable", "xmlexists"))
+				if (tLast.eqLc("xmltable", "xmlexists"))
 				{
 					br.setForXML(true);
 					br.setSurroundsCommaList(true);
@@ -369,8 +366,7 @@ namespace com.velvotec.api.parser.anchor
 					return;
 				}
 
-				Bracket br;
-				br = token.getBracket();
+				Bracket br = token.getBracket();
 				
 				br.setSurroundsCommaList(true);
 				br.setPrimaryIndentIncreaseAfter(true);											
@@ -381,8 +377,7 @@ namespace com.velvotec.api.parser.anchor
 			protected internal override void parseBracketCategorySP(Token token)
 			{
 				
-				Bracket br;
-				br = token.getBracket();
+				Bracket br = token.getBracket();
 
 				if (token.eq("=>"))
 				{
@@ -398,9 +393,8 @@ namespace com.velvotec.api.parser.anchor
 				else
 				{
 
-					Token t0;
-					t0 = BracketCategory.tokenlist.getLastNoBracketNoComment(token);
-					if (t0.eqLc("object", "record"))
+					Token tLast = BracketCategory.tokenlist.getLastNoBracketNoComment(token);
+					if (tLast.eqLc("object", "record"))
 					{
 						br.setSurroundsCommaList(true);									//B094C
 						br.setLB(true, true);
