@@ -120,13 +120,13 @@ namespace com.velvotec.api.parser.keyword
 	  rexListJoin.add("join$",KN.JOIN,1,0,0,1);
 	}
 
-	public static void parseAndAssign(params Skip[] values)
+	public static void parseAndAssign(params Skip[] skipValues)
 	{
 	  tokenlist.activateTokenRoleSQLStruct();
 	  tokenlist.resetLoopIndex();
 	  while (tokenlist.hasMoreTokens())
 	  {
-		Token token = tokenlist.getNextAfterHasMore(values);
+		Token token = tokenlist.getNextAfterHasMore(skipValues);
 
 		// Join rules are tried only when no general clause rule or context rule matched the token.
 		bool matched = parser.parse(token, rexList, true);
@@ -227,13 +227,13 @@ namespace com.velvotec.api.parser.keyword
 	  return matched;
 	}
 
-	public static void calcFlexibleIndentLengthSQL(params Skip[] values)
+	public static void calcFlexibleIndentLengthSQL(params Skip[] skipValues)
 	{
 
 	  tokenlist.resetLoopIndex();
 	  while (tokenlist.hasMoreTokens())
 	  {
-		Token token = tokenlist.getNextAfterHasMore(values);
+		Token token = tokenlist.getNextAfterHasMore(skipValues);
 		SQL sql = token.getSQL();
 
 		if (token.isAlso(KG.SQL_MASTER,KG.SQL_STRUCTURE))
@@ -256,31 +256,31 @@ namespace com.velvotec.api.parser.keyword
 	  }
 	}
 
-	private static void assign2Structure(params Skip[] values)
+	private static void assign2Structure(params Skip[] skipValues)
 	{
 	  // Each clause kind gets its own full pass over the token list, because one per-statement
 	  // flag, sql.now, tracks whether that statement is inside a clause. JOIN_ON is assigned later
 	  // in a separate pass.
-	  assign2Structure(KN.SELECT,values);
-	  assign2Structure(KN.FROM,values);
-	  assign2Structure(KN.WHERE,values);
-	  assign2Structure(KN.HAVING,values);
-	  assign2Structure(KN.GROUP_BY,values);
-	  assign2Structure(KN.ORDER_BY,values);
-	  assign2Structure(KN.JOIN,values);
-	  assign2Structure(KN.MERGE_OUTPUT,values);
-	  assign2Structure(KN.USING,values);
-	  assign2Structure(KN.UPDATE,values);
-	  assign2Structure(KN.SET_IN_UPDATE,values);
+	  assign2Structure(KN.SELECT,skipValues);
+	  assign2Structure(KN.FROM,skipValues);
+	  assign2Structure(KN.WHERE,skipValues);
+	  assign2Structure(KN.HAVING,skipValues);
+	  assign2Structure(KN.GROUP_BY,skipValues);
+	  assign2Structure(KN.ORDER_BY,skipValues);
+	  assign2Structure(KN.JOIN,skipValues);
+	  assign2Structure(KN.MERGE_OUTPUT,skipValues);
+	  assign2Structure(KN.USING,skipValues);
+	  assign2Structure(KN.UPDATE,skipValues);
+	  assign2Structure(KN.SET_IN_UPDATE,skipValues);
 	}
 
-	private static void assign2Structure(KN kn, params Skip[] values)
+	private static void assign2Structure(KN kn, params Skip[] skipValues)
 	{
 
 	  tokenlist.resetLoopIndex();
 	  while (tokenlist.hasMoreTokens())
 	  {
-		Token token = tokenlist.getNextAfterHasMore(values);
+		Token token = tokenlist.getNextAfterHasMore(skipValues);
 		SQL sql = token.getSQL();
 
 		// assign token start with DQ to KN Structure even in token group !

@@ -115,17 +115,17 @@ namespace com.velvotec.api.parser.keyword
 		
 		
 		/// <summary>
-		/// Every token not skipped by values is checked once against the data-type rules of the
+		/// Every token not skipped by skipValues is checked once against the data-type rules of the
 		/// current dialect.
 		/// </summary>
-		public static void parse(params Skip[] values)
+		public static void parse(params Skip[] skipValues)
 		{
 		
 			tokenlist.resetLoopIndex();
 			
 			while (tokenlist.hasMoreTokens())
 			{
-				Token token = tokenlist.getNextAfterHasMore(values);
+				Token token = tokenlist.getNextAfterHasMore(skipValues);
 				
 				parser.parse(token);
 			}
