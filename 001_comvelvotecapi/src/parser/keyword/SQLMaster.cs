@@ -26,15 +26,15 @@ namespace com.velvotec.api.parser.keyword
 		protected internal static TokenList tokenlist;
 		private static SQLMaster parser;
 		private static DB saveCurrentDB;
-		private static Regex regexWITH_CTE_1;
-		private static Regex regexWITH_CTE_2;
+		private static Regex regexWITH_CTE_Head;
+		private static Regex regexWITH_CTE_Name;
 		private static bool inSQL;
 
 		public static void initParser(TokenList tl)
 		{
 			inSQL = false;
-			regexWITH_CTE_1 = new Regex(@"with( +recursive)? +\S+( +as)? *\(");
-			regexWITH_CTE_2 = new Regex(@"with +(recursive +)?\S+", KG.SQL_MASTER, KN.WITH_CTE);
+			regexWITH_CTE_Head = new Regex(@"with( +recursive)? +\S+( +as)? *\(");
+			regexWITH_CTE_Name = new Regex(@"with +(recursive +)?\S+", KG.SQL_MASTER, KN.WITH_CTE);
 			tokenlist = tl;
 			OptionsApi gui = tokenlist.getGui();
 			// The match rules and the parser depend only on the database dialect, so they are kept
@@ -165,10 +165,10 @@ namespace com.velvotec.api.parser.keyword
 			}
 			// The first regex requires the full CTE head, such as "with x as (". The second regex
 			// then groups only "with [recursive] name" as the WITH_CTE keyword.
-			MatchResult result = regexWITH_CTE_1.match(token);
+			MatchResult result = regexWITH_CTE_Head.match(token);
 			if (result != null)
 			{
-				result = regexWITH_CTE_2.match(token);
+				result = regexWITH_CTE_Name.match(token);
 				if (result != null)
 				{
 					if (TokenDebug.isDebug())
