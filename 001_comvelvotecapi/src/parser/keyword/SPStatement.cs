@@ -31,7 +31,7 @@ namespace com.velvotec.api.parser.keyword
 		protected internal static TokenList tokenlist;
 		private static SPStatement parser;
 		private static DB saveCurrentDB;
-		private static IList<Regex> lrexTemp;
+		private static IList<Regex> tempRules;
 
 		public static void initParser(TokenList tl)
 		{
@@ -70,12 +70,12 @@ namespace com.velvotec.api.parser.keyword
 			rexList.getRegexList().Sort();
 			// Inside an SQL or a DDL only the tentative flow words are looked for; the second pass
 			// keeps those of a CASE there.
-			lrexTemp = new List<Regex>();
+			tempRules = new List<Regex>();
 			foreach (Regex rex in rexList.getRegexList())
 			{
 				if (rex.getKeywordGroup() == KG.TEMP)
 				{
-					lrexTemp.Add(rex);
+					tempRules.Add(rex);
 				}
 			}
 		}
@@ -133,7 +133,7 @@ namespace com.velvotec.api.parser.keyword
 			// The SET of an UPDATE and the like belong to their SQL: no statement starts there.
 			if (isInSQLorDDL(token))
 			{
-				rexList.match(token, lrexTemp);
+				rexList.match(token, tempRules);
 				return;
 			}
 			rexList.match(token);
