@@ -28,11 +28,6 @@ namespace com.velvotec.api.parser.keyword
 
 	  private static DB saveCurrentDB;
 
-	  public SQLStructure()
-	  {
-	  }
-
-
 	  public static void initParser(TokenList tl)
 	  {
 		tokenlist = tl;
