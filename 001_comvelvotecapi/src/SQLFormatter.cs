@@ -25,9 +25,9 @@ namespace com.velvotec.api
         /// The options object is used as given, so later changes made by the caller still affect
         /// the next call to formatSQL.
         /// </summary>
-        public SQLFormatter(OptionsApi c)
+        public SQLFormatter(OptionsApi gui)
         {
-            gui = c;
+            this.gui = gui;
         }
 
         public SQLFormatter()
@@ -39,9 +39,9 @@ namespace com.velvotec.api
         /// Only a true flag does anything, and it switches token debugging off. Debugging stays off
         /// for any later call too, because nothing shown switches it back on.
         /// </summary>
-        public virtual TokenList formatSQL(String unformattedStatement, bool b)
+        public virtual TokenList formatSQL(String unformattedStatement, bool debugOff)
         {
-            if (b == true)
+            if (debugOff == true)
             {   TokenDebug.setDebugOff();
             }
             return formatSQL(unformattedStatement);
