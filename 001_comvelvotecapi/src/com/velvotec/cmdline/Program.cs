@@ -244,10 +244,10 @@ namespace com.velvotec.cmdline
                         Directory.CreateDirectory(parmDir);
                     }
 
-                    string dbeaverParms = Path.Combine(parmDir, "ssms.json");
+                    string ssmsParms = Path.Combine(parmDir, "ssms.json");
                     try
                     {
-                        String text = readTextFile(dbeaverParms);
+                        String text = readTextFile(ssmsParms);
                         if (text == null)
                         {
                             // A missing ssms.json falls back to profile1_work.json in the same
@@ -418,13 +418,13 @@ namespace com.velvotec.cmdline
                 return 12;
             }
 
-            SQLFormatter F3 = new SQLFormatter(op);
+            SQLFormatter formatter = new SQLFormatter(op);
 
             //Format SQL
             try
             {
                 log.Append(NL).Append("Format SQL ...");
-                F3.formatSQL(unformattedSQL);
+                formatter.formatSQL(unformattedSQL);
                 log.Append(NL).Append("Format SQL: OK");
             }
             catch (Exception e)
@@ -435,11 +435,11 @@ namespace com.velvotec.cmdline
             }
 
             //Get Formatted SQL
-            String sss;
+            String formattedSQL;
             try
             {
                 log.Append(NL).Append("Get Formatted SQL as String ...");
-                sss = F3.getFormattedSQLinString();
+                formattedSQL = formatter.getFormattedSQLinString();
                 log.Append(NL).Append("Get Formatted SQL as String: OK");
             }
             catch (Exception e)
@@ -454,14 +454,14 @@ namespace com.velvotec.cmdline
             {
                 // Using this alternate Write forces all Strings in UTF-8, wo BOM marker at SQL start
                 Console.OutputEncoding = Encoding.UTF8;
-                Console.Write(sss);
+                Console.Write(formattedSQL);
             }
             else //Write OutputFile as out
             {
                 try
                 {
                     log.Append(NL).Append("Write output file: ").Append(oFileName).Append(" ...");
-                    writeTextFile(sss, oFileName);
+                    writeTextFile(formattedSQL, oFileName);
                     log.Append(NL).Append("Write output file: OK");
                 }
                 catch (Exception e)
