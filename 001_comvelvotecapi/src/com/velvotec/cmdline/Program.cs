@@ -512,11 +512,10 @@ namespace com.velvotec.cmdline
         /// <exception cref="Exception">Writing error: Details of the error are given</exception>
         public static bool writeTextFile(String data, String filename)
         {
-            bool returnValue = true;
             // This always replaces an existing file, and it throws on failure, so the true result
             // is only ever reached after a successful write.
             File.WriteAllText(filename, data);
-            return returnValue;
+            return true;
         }
     }
 }
