@@ -94,10 +94,10 @@ namespace com.velvotec.api.enums
 		private readonly string justify;
 		private readonly string bracketLimit;
 
-		private AlignmentGroup(string name, InnerEnum innerEnum, string j, string bl)
+		private AlignmentGroup(string name, InnerEnum innerEnum, string justify, string bracketLimit)
 		{
-			justify = j;
-			bracketLimit = bl;
+			this.justify = justify;
+			this.bracketLimit = bracketLimit;
 
 			nameValue = name;
 			ordinalValue = nextOrdinal++;

@@ -88,9 +88,9 @@ namespace com.velvotec.api.enums
 
 		private readonly string guiText;
 
-		internal DB(string name, InnerEnum innerEnum, string s)
+		internal DB(string name, InnerEnum innerEnum, string guiText)
 		{
-			guiText = s;
+			this.guiText = guiText;
 
 			nameValue = name;
 			ordinalValue = nextOrdinal++;
