@@ -10,8 +10,8 @@ internal static class ListHelper
     public static T RemoveAndReturn<T>(this IList<T> list, int index)
     {
         if (index > list.Count - 1) throw new IndexOutOfRangeException();
-        var v_val = list[index];
+        var item = list[index];
         list.RemoveAt(index);
-        return v_val;
+        return item;
     }
 }
