@@ -27,10 +27,6 @@ namespace com.velvotec.utilities.java
                 Console.WriteLine(": " + t.getIndex() + " : " + t.getText() + " :");
 
                 Console.WriteLine("---------------------");
-                foreach (api.tokens.token.TokenDebugStack tds in t.dbg.stack)
-                {
-
-                }
             }
             Console.WriteLine("**************************************");
         }
@@ -47,22 +43,18 @@ namespace com.velvotec.utilities.java
         {
             // Builds the text by repeated concatenation, so time grows with the square of the
             // token count.
-            string v_ret = "";
+            string text = "";
             foreach (api.tokens.token.Token t in tl.getTokenArrayList())
             {
-                v_ret = v_ret + "\n---------------------";
+                text = text + "\n---------------------";
                 
-                v_ret = v_ret + "\n: " + t.getIndex() + " : " + t.getText() + " :";
+                text = text + "\n: " + t.getIndex() + " : " + t.getText() + " :";
 
-                v_ret = v_ret + "\n---------------------\n";
-                foreach (api.tokens.token.TokenDebugStack tds in t.dbg.stack)
-                {
-
-                }
+                text = text + "\n---------------------\n";
             }
 
 
-            return v_ret;
+            return text;
         }
         //-----------------------------------------
     }
