@@ -12,46 +12,46 @@ namespace ZallaVik
         IWpfTextViewHost viewHost;
         public VelvoTecCommandPackage ppackage;
 
-        private VelvoTec.OptionsGeneralDialog pageL;
+        private VelvoTec.OptionsGeneralDialog pageG;
 
         public FormatSQLFromViewHost(IWpfTextViewHost p_viewHost, VelvoTecCommandPackage p_package)
         {
             viewHost = p_viewHost;
             ppackage = p_package;
-            pageL = (VelvoTec.OptionsGeneralDialog)ppackage.GetDialogPage(typeof(VelvoTec.OptionsGeneralDialog));
+            pageG = (VelvoTec.OptionsGeneralDialog)ppackage.GetDialogPage(typeof(VelvoTec.OptionsGeneralDialog));
         }
         //---------------------------------------------------------
 
         public FormatSQLFromViewHost(VelvoTecCommandPackage p_package)
         {
             ppackage = p_package;
-            pageL = (VelvoTec.OptionsGeneralDialog)ppackage.GetDialogPage(typeof(VelvoTec.OptionsGeneralDialog));
+            pageG = (VelvoTec.OptionsGeneralDialog)ppackage.GetDialogPage(typeof(VelvoTec.OptionsGeneralDialog));
         }
         //---------------------------------------------------------
 
         public void formatProfile(int profileNumber)
         {
-            string path = pageL.PathToVelvoTec;
+            string path = pageG.PathToVelvoTec;
 
             // Example: with the default folder and profile 2 the file is
             // C:\VelvoTecDesktop\VelvoTec\profile2_work.json.
             string profilefilename = Path.Combine(path, @"VelvoTec");
             profilefilename = Path.Combine(profilefilename, @"profile" + profileNumber + @"_work.json");
 
-            string jmp_options = readTextFile(profilefilename);
+            string json = readTextFile(profilefilename);
             // A missing profile file falls back to the built-in default options.
-            if (jmp_options == null)
+            if (json == null)
             {
-                jmp_options = OptionsApi.table2JsonDefault();
+                json = OptionsApi.table2JsonDefault();
             }
 
 
-            OptionsApi jmp = new OptionsApi();
-            SQLFormatter nice = new SQLFormatter(jmp);
+            OptionsApi api = new OptionsApi();
+            SQLFormatter nice = new SQLFormatter(api);
 
-            // Options are loaded into jmp after the formatter is built, so they must be in place
+            // Options are loaded into api after the formatter is built, so they must be in place
             // before formatSQL runs.
-            jmp.json2Table(jmp_options);
+            api.json2Table(json);
 
             bool validSelection = false;
             string usql = GetSelectedTextFromEditor(viewHost);
@@ -84,28 +84,27 @@ namespace ZallaVik
         }
 
         //-------------------------------------------------
-        public static string formatWithProfile(int i, string usql, string path)
+        public static string formatWithProfile(int profileNumber, string usql, string path)
         {
             // Same profile lookup as formatProfile but without an editor: takes the text and the
             // folder and returns the result.
             string profilefilename = Path.Combine(path, @"VelvoTec");
-            profilefilename = Path.Combine(profilefilename, @"profile" + i + @"_work.json");
+            profilefilename = Path.Combine(profilefilename, @"profile" + profileNumber + @"_work.json");
 
-            string jmp_options = readTextFile(profilefilename);
-            if (jmp_options == null)
+            string json = readTextFile(profilefilename);
+            if (json == null)
             {
-                jmp_options = OptionsApi.table2JsonDefault();
+                json = OptionsApi.table2JsonDefault();
             }
 
-            OptionsApi jmp = new OptionsApi();
-            SQLFormatter nice = new SQLFormatter(jmp);
+            OptionsApi api = new OptionsApi();
+            SQLFormatter nice = new SQLFormatter(api);
 
-            jmp.json2Table(jmp_options);
+            api.json2Table(json);
         
             nice.formatSQL(usql);
 
-            string formatted = nice.getFormattedSQLinString();
-            return formatted;
+            return nice.getFormattedSQLinString();
         }
         //-------------------------------------------------
 
