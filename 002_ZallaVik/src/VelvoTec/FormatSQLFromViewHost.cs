@@ -18,13 +18,13 @@ namespace VelvoTec
 
 		public VelvoTecCommandPackage ppackage;
 		IWpfTextViewHost viewHost;
-		OptionsGeneralDialog pageL;
+		OptionsGeneralDialog pageG;
 
 		public FormatSQLFromViewHost(IWpfTextViewHost p_viewHost, VelvoTecCommandPackage p_package)
 		{
 			viewHost = p_viewHost;
 			ppackage = p_package;
-			pageL = ppackage.GetDialogPage(typeof(OptionsGeneralDialog)) as OptionsGeneralDialog;
+			pageG = ppackage.GetDialogPage(typeof(OptionsGeneralDialog)) as OptionsGeneralDialog;
 		}
 
 		/// <summary>
@@ -34,14 +34,14 @@ namespace VelvoTec
 		public FormatSQLFromViewHost(VelvoTecCommandPackage p_package)
 		{
 			ppackage = p_package;
-			pageL = ppackage.GetDialogPage(typeof(OptionsGeneralDialog)) as OptionsGeneralDialog;
+			pageG = ppackage.GetDialogPage(typeof(OptionsGeneralDialog)) as OptionsGeneralDialog;
 		}
 
 		public void formatProfile(int profileNumber)
 		{
 			// Reads the "_work" profile from PathToVelvoTec's VelvoTec folder, as formatWithProfile
 			// does, not the shared profile files; falls back to default options when it is missing.
-			string userJson = readTextFile(System.IO.Path.Combine(System.IO.Path.Combine(pageL.PathToVelvoTec, "VelvoTec"), "profile" + profileNumber.ToString() + "_work.json"));
+			string userJson = readTextFile(System.IO.Path.Combine(System.IO.Path.Combine(pageG.PathToVelvoTec, "VelvoTec"), "profile" + profileNumber.ToString() + "_work.json"));
 			if (userJson == null)
 				userJson = OptionsApi.table2JsonDefault();
 
@@ -78,14 +78,14 @@ namespace VelvoTec
 
 		}
 
-		public static string formatWithProfile(int i, String usql, String path)
+		public static string formatWithProfile(int profileNumber, String usql, String path)
 		{
 			OptionsApi api = new OptionsApi();
 			String json = null;
 
 			// Read the work profile from the VelvoTec folder
 			string workPath = System.IO.Path.Combine(
-				System.IO.Path.Combine(path, "VelvoTec"), "profile" + i.ToString() + "_work.json");
+				System.IO.Path.Combine(path, "VelvoTec"), "profile" + profileNumber.ToString() + "_work.json");
 			json = readTextFile(workPath);
 			if (json == null)
 				json = OptionsApi.table2JsonDefault();
@@ -94,9 +94,7 @@ namespace VelvoTec
 			api.json2Table(json, false);
 
 			sqlFormatter.formatSQL(usql);
-			String formattedSQL = sqlFormatter.getFormattedSQLinString();
-
-			return formattedSQL;
+			return sqlFormatter.getFormattedSQLinString();
 		}
 
 		//--------------------------------------------- functions
