@@ -67,13 +67,13 @@ namespace ZallaVik
         /// </summary>
         private void MenuItemCallback(object sender, EventArgs e)
         {
-            Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost v_viewHost = this.GetCurrentViewHost();
-            if (v_viewHost != null)
+            Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost viewHost = this.GetCurrentViewHost();
+            if (viewHost != null)
             {
                 // The cast requires the owning package to be a VelvoTecCommandPackage; any other
                 // Package type throws InvalidCastException here.
-                FormatSQLFromViewHost fper = new FormatSQLFromViewHost(v_viewHost, (VelvoTecCommandPackage)this.package);
-                fper.formatProfile(1);
+                FormatSQLFromViewHost formatter = new FormatSQLFromViewHost(viewHost, (VelvoTecCommandPackage)this.package);
+                formatter.formatProfile(1);
             }
         }
         //----------------------------------------------
@@ -81,14 +81,14 @@ namespace ZallaVik
         private Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost GetCurrentViewHost()
         {
             IVsTextManager textManager = this.ServiceProvider.GetService(typeof(SVsTextManager)) as IVsTextManager;
-            IVsTextView v_view_out = null;
-            int xx = 1;
+            IVsTextView textView = null;
+            int mustHaveFocus = 1;
             // Passing 1 asks for a view that must have focus; when none qualifies the out view
             // stays null and the null check below returns null.
-            textManager.GetActiveView(xx, null, out v_view_out);
+            textManager.GetActiveView(mustHaveFocus, null, out textView);
 
 
-            IVsUserData userData = v_view_out as IVsUserData;
+            IVsUserData userData = textView as IVsUserData;
             if (userData == null)
             {
                 return null;
@@ -100,8 +100,7 @@ namespace ZallaVik
                 Guid guidViewHost = Microsoft.VisualStudio.Editor.DefGuidList.guidIWpfTextViewHost;
                 object holder;
                 userData.GetData(ref guidViewHost, out holder);
-                var viewHost = (Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost)holder;
-                return viewHost;
+                return (Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost)holder;
             }
         }
     }

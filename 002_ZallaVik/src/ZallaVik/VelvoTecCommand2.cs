@@ -68,25 +68,25 @@ namespace ZallaVik
         private void MenuItemCallback(object sender, EventArgs e)
         {
 
-            Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost v_viewHost = this.GetCurrentViewHost();
-            if (v_viewHost != null)
+            Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost viewHost = this.GetCurrentViewHost();
+            if (viewHost != null)
             {
                 // Requires the owning package to be a VelvoTecCommandPackage, or the cast throws.
-                FormatSQLFromViewHost fper = new FormatSQLFromViewHost(v_viewHost, (VelvoTecCommandPackage)this.package);
-                fper.formatProfile(2);
+                FormatSQLFromViewHost formatter = new FormatSQLFromViewHost(viewHost, (VelvoTecCommandPackage)this.package);
+                formatter.formatProfile(2);
             }
         }
         private Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost GetCurrentViewHost()
         {
             IVsTextManager textManager = this.ServiceProvider.GetService(typeof(SVsTextManager)) as IVsTextManager;
-            IVsTextView v_view_out = null;
-            int xx = 1;
+            IVsTextView textView = null;
+            int mustHaveFocus = 1;
             // With 1 only a focused view is returned; otherwise the out view is null and the
             // method returns null.
-            textManager.GetActiveView(xx, null, out v_view_out);
+            textManager.GetActiveView(mustHaveFocus, null, out textView);
 
 
-            IVsUserData userData = v_view_out as IVsUserData;
+            IVsUserData userData = textView as IVsUserData;
             if (userData == null)
             {
                 return null;
@@ -98,8 +98,7 @@ namespace ZallaVik
                 Guid guidViewHost = Microsoft.VisualStudio.Editor.DefGuidList.guidIWpfTextViewHost;
                 object holder;
                 userData.GetData(ref guidViewHost, out holder);
-                var viewHost = (Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost)holder;
-                return viewHost;
+                return (Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost)holder;
             }
         }
     }

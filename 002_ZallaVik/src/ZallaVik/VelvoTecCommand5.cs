@@ -96,13 +96,13 @@ namespace ZallaVik
         {
             // Formats with profile 5, so the profile file read is profile5_work.json under the
             // configured folder.
-            Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost v_viewHost = this.GetCurrentViewHost();
-            if (v_viewHost != null)
+            Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost viewHost = this.GetCurrentViewHost();
+            if (viewHost != null)
             {
                 // The cast assumes the owning package is a VelvoTecCommandPackage; another Package
                 // type throws InvalidCastException.
-                FormatSQLFromViewHost fper = new FormatSQLFromViewHost(v_viewHost, (VelvoTecCommandPackage)this.package);
-                fper.formatProfile(5);
+                FormatSQLFromViewHost formatter = new FormatSQLFromViewHost(viewHost, (VelvoTecCommandPackage)this.package);
+                formatter.formatProfile(5);
             }
         }
         //----------------------------------------------
@@ -110,14 +110,14 @@ namespace ZallaVik
         private Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost GetCurrentViewHost()
         {
             IVsTextManager textManager = this.ServiceProvider.GetService(typeof(SVsTextManager)) as IVsTextManager;
-            IVsTextView v_view_out = null;
-            int xx = 1;
+            IVsTextView textView = null;
+            int mustHaveFocus = 1;
             // With 1 only a focused view qualifies; when none does, the out view stays null and no
             // formatting happens.
-            textManager.GetActiveView(xx, null, out v_view_out);
+            textManager.GetActiveView(mustHaveFocus, null, out textView);
 
 
-            IVsUserData userData = v_view_out as IVsUserData;
+            IVsUserData userData = textView as IVsUserData;
             if (userData == null)
             {
                 return null;
@@ -129,8 +129,7 @@ namespace ZallaVik
                 Guid guidViewHost = Microsoft.VisualStudio.Editor.DefGuidList.guidIWpfTextViewHost;
                 object holder;
                 userData.GetData(ref guidViewHost, out holder);
-                var viewHost = (Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost)holder;
-                return viewHost;
+                return (Microsoft.VisualStudio.Text.Editor.IWpfTextViewHost)holder;
             }
         }
     }
