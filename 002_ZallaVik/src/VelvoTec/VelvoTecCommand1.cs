@@ -67,34 +67,32 @@ namespace VelvoTec
         }
         private void MenuItemCallback(object sender, EventArgs e)
         {
-            var v = GetCurrentViewHost();
-            if (v != null) {
-                FormatSQLFromViewHost viewHost = new FormatSQLFromViewHost(v, (VelvoTecCommandPackage)this.package);
+            var viewHost = GetCurrentViewHost();
+            if (viewHost != null) {
+                FormatSQLFromViewHost formatter = new FormatSQLFromViewHost(viewHost, (VelvoTecCommandPackage)this.package);
                 // The profile number is fixed at 1 here.
-                viewHost.formatProfile(1);
+                formatter.formatProfile(1);
             }
         }
         private IWpfTextViewHost GetCurrentViewHost()
         {
             var textManager = ServiceProvider.GetService(typeof(SVsTextManager)) as IVsTextManager;
-            IVsTextView v = null;
+            IVsTextView textView = null;
 
             int mustHaveFocus = 1;
             // If the text manager service is missing, textManager is null and this call throws.
-            textManager.GetActiveView(mustHaveFocus, null, out v);
-            IVsUserData userData = v as IVsUserData;
+            textManager.GetActiveView(mustHaveFocus, null, out textView);
+            IVsUserData userData = textView as IVsUserData;
 
             if (userData == null)
                 return null;
 
-            IWpfTextViewHost viewHost;
             object holder;
             Guid guidViewHost = DefGuidList.guidIWpfTextViewHost;
             userData.GetData(ref guidViewHost, out holder);
             // A hard cast: if the view has no WPF host, holder is null and the result is null; any
             // other type would throw.
-            viewHost = (IWpfTextViewHost)holder;
-            return viewHost;
+            return (IWpfTextViewHost)holder;
         }
     }
 }

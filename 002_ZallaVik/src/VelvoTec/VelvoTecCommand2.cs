@@ -65,11 +65,11 @@ namespace VelvoTec
         }
         private void MenuItemCallback(object sender, EventArgs e)
         {
-            var v = GetCurrentViewHost();
-            if (v != null) {
-                FormatSQLFromViewHost viewHost = new FormatSQLFromViewHost(v, (VelvoTecCommandPackage)this.package);
+            var viewHost = GetCurrentViewHost();
+            if (viewHost != null) {
+                FormatSQLFromViewHost formatter = new FormatSQLFromViewHost(viewHost, (VelvoTecCommandPackage)this.package);
                 // The profile number is fixed at 2 here.
-                viewHost.formatProfile(2);
+                formatter.formatProfile(2);
             }
         }
         private IWpfTextViewHost GetCurrentViewHost()
@@ -80,23 +80,21 @@ namespace VelvoTec
             if (textManager == null)
                 throw new InvalidOperationException("SVsTextManager not found.");
 
-            IVsTextView v = null;
+            IVsTextView textView = null;
 
             int mustHaveFocus = 1;
-            // Passing 1 requires the view to have focus; without an active view, v stays null, the
-            // cast to IVsUserData gives null and the method returns null.
-            textManager.GetActiveView(mustHaveFocus, null, out v);
-            IVsUserData userData = v as IVsUserData;
+            // Passing 1 requires the view to have focus; without an active view, textView stays
+            // null, the cast to IVsUserData gives null and the method returns null.
+            textManager.GetActiveView(mustHaveFocus, null, out textView);
+            IVsUserData userData = textView as IVsUserData;
 
             if (userData == null)
                 return null;
 
-            IWpfTextViewHost viewHost;
             object holder;
             Guid guidViewHost = DefGuidList.guidIWpfTextViewHost;
             userData.GetData(ref guidViewHost, out holder);
-            viewHost = (IWpfTextViewHost)holder;
-            return viewHost;
+            return (IWpfTextViewHost)holder;
         }
     }
 }
