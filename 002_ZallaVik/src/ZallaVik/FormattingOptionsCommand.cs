@@ -87,7 +87,7 @@ namespace ZallaVik
         {
             // Find or create the tool window
             ToolWindowPane window = _package.FindToolWindow(typeof(FormattingOptionsToolWindow), 0, true);
-            if ((object)window == null || (object)window.Frame == null)
+            if (window == null || window.Frame == null)
             {
                 throw new NotSupportedException("Cannot create tool window");
             }
