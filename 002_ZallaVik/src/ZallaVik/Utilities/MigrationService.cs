@@ -280,8 +280,7 @@ namespace ZallaVik.Utilities
                         sharedNames[key] = "Profile " + p;
                 }
 
-                string json2 = JsonConvert.SerializeObject(sharedNames, Formatting.Indented);
-                File.WriteAllText(sharedPath, json2);
+                File.WriteAllText(sharedPath, JsonConvert.SerializeObject(sharedNames, Formatting.Indented));
             }
             catch (Exception)
             {
