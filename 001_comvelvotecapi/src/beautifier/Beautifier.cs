@@ -32,7 +32,7 @@ namespace com.velvotec.api.beautifier {
             beautifierDDL = BeautifierDDL.init(tokenlist);
             beautifierSP = BeautifierSP.init(tokenlist);
             tokenlist.activateLinebreakIndent();
-            ParserPreparer.concatenateDecimaNumber();
+            ParserPreparer.concatenateDecimalNumber();
             RulesLinebreak.init(tokenlist);
             RulesIndention.init(tokenlist);
             RulesSpaces.init(tokenlist);

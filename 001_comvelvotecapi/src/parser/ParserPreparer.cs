@@ -201,7 +201,7 @@ namespace com.velvotec.api.parser
 		/// blanks) is joined into one token. Beautifier.init calls this also for NOFORMATWHOLESQL,
 		/// where the parsers were not bound to a list yet.
 		/// </summary>
-		public static void concatenateDecimaNumber()
+		public static void concatenateDecimalNumber()
 		{
 			if (tokenlist == null)
 			{
