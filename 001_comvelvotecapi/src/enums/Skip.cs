@@ -1,7 +1,7 @@
 namespace com.velvotec.api.enums
 {
     /// <summary>
-    /// Is called by SQLFormatter.skipThisToken(int iToRead),
+    /// Is called by TokenList.skipToken(Skip[] skipRules, Token ti),
     /// Grew over time....not properly named, .....
     /// </summary>
     public enum Skip
